@@ -1,0 +1,20 @@
+using UnityEngine;
+public enum Palos_Esp { OROS, COPAS, ESPADAS, BASTOS }
+public enum Palos_Fra { PICA, CORAZON, DIAMANTE, TREBOL }
+
+/// <summary>
+/// Sound cue names; STOP is listed alongside the tracks and effects.
+/// </summary>
+public enum SONIDO_NOMBRE
+{
+    GANAR, PERDER, BARAJAR, REPARTIR, MONEDA, MUESTRA, JUGARCARTA, WIN_SHORT, LOSE_SHORT, MOVEOUTCARDS,
+    ACEPTAR, ATRAS, JUGAR, SELECCIONADO, BAR_MUSIC, CITY_MUSIC, PARK_MUSIC, MAIN_MENU_MUSIC, STOP
+}
+
+/// <summary>
+/// Turn phases, with two player turns between start and resolution.
+/// </summary>
+public enum Turno
+{
+    Inicio, JUG1, JUG2, Resolucion, Fin
+}
