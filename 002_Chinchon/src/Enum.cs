@@ -1,6 +1,4 @@
 using UnityEngine;
-public enum Palos_Esp { OROS, COPAS, ESPADAS, BASTOS }
-public enum Palos_Fra { PICA, CORAZON, DIAMANTE, TREBOL }
 
 /// <summary>
 /// Sound cue names; STOP is listed alongside the tracks and effects.

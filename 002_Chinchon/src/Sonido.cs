@@ -3,25 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
-public enum SONIDO_NOMBRE
-{
-    GANAR,
-    PERDER,
-    BARAJAR,
-    REPARTIR,
-    MONEDA,
-    MUESTRA,
-    JUGARCARTA,
-    MOVEOUTCARDS,
-    ACEPTAR,
-    ATRAS,
-    JUGAR,
-    SELECCIONADO,
-    WIN_SHORT,
-    LOSE_SHORT,
-    STOP
-}
-
 [RequireComponent(typeof(AudioSource))]
 public class Sonido : MonoBehaviour
 {
@@ -91,8 +72,8 @@ public class Sonido : MonoBehaviour
         switch (audio)
         {
             case SONIDO_NOMBRE.GANAR:
-                // The first seven names share positions with their clips, so the enum value can be
-                // used as the index.
+                // Every name shares its position with its clip, so the enum value can be used as
+                // the index.
                 as_audios.PlayOneShot(ac_audios[(int)SONIDO_NOMBRE.GANAR]);
                 break;
             case SONIDO_NOMBRE.PERDER:
@@ -114,8 +95,8 @@ public class Sonido : MonoBehaviour
                 as_audios.PlayOneShot(ac_audios[(int)SONIDO_NOMBRE.JUGARCARTA]);
                 break;
             case SONIDO_NOMBRE.MOVEOUTCARDS:
-                // From here the enum order and list order differ, so fixed positions are used;
-                // e.g. WIN_SHORT (value 12) plays position 7.
+                // Fixed positions, equal to the enum values; e.g. WIN_SHORT (value 7) plays
+                // position 7.
                 as_audios.PlayOneShot(ac_audios[9]);
                 break;
             case SONIDO_NOMBRE.ACEPTAR:
@@ -146,8 +127,8 @@ public class Sonido : MonoBehaviour
     }
 
     /// <summary>
-    /// Indexes the list by the enum's numeric value directly, unlike Play; e.g. WIN_SHORT plays
-    /// position 12.
+    /// Indexes the list by the enum's numeric value directly, as Play does; e.g. BAR_MUSIC plays
+    /// position 14.
     /// </summary>
     public void PlayMusic(SONIDO_NOMBRE audio)
     {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using ScriptableObjects.MatchConfiguration;
+using static ScriptableObjects.MatchConfiguration;
 
 namespace Alvimex
 {

@@ -8,7 +8,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using static Chinchon.ChinchonOperations;
-using static Chinchon.UIElementComponents.RemainingCardsChinchon;
 
 namespace Chinchon
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Scripts.Alvimex;
-using Scripts.Utils.ScriptableObjects;
+using ScriptableObjects;
 using Scripts.Utils;
 using UnityEngine;
 using UnityEngine.UI;

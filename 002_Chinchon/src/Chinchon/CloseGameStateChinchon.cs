@@ -1,6 +1,6 @@
 using Scripts.Alvimex;
 using Scripts.Utils;
-using Scripts.Utils.ScriptableObjects;
+using ScriptableObjects;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Scripts.Alvimex;
 using Scripts.Utils;
-using static Scripts.Utils.ScriptableObjects.MatchConfiguration;
+using static ScriptableObjects.MatchConfiguration;
 
 /**
  * Clase que representa el estado Fin del Juego de la Maquina de Estados del Chinchon.

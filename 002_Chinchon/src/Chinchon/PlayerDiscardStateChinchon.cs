@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using Scripts.Alvimex;
 using static Scripts.Alvimex.ForTransform;
-using Scripts.Utils.ScriptableObjects;
+using ScriptableObjects;
 
 /**
  * Clase que representa el estado de descarte del jugador humano de la Maquina de Estados del Chinchon en la que
@@ -76,7 +76,7 @@ namespace Chinchon
                         // it reflects the cards as shown after the discard.
                         List<Cartas_Esp> playerCurrentHand = new List<Cartas_Esp>();
 
-                        ForEachChild(MainDeck.HandsUIContainers[_playerNumber].transform,
+                        ForTransform.ForEachChild(MainDeck.HandsUIContainers[_playerNumber].transform,
                             child => { playerCurrentHand.Add(child.GetComponent<Cartas_Esp>()); });
 
                         if (ChinchonOperations.GotAChinchon(playerCurrentHand))

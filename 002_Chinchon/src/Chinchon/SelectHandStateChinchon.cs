@@ -1,8 +1,8 @@
 using UnityEngine;
 using Scripts.Alvimex;
 using Scripts.Utils;
-using static Scripts.Utils.ScriptableObjects.MatchConfiguration;
-using Scripts.Utils.ScriptableObjects;
+using static ScriptableObjects.MatchConfiguration;
+using ScriptableObjects;
 
 /**
  * Clase que representa el estado Seleccion Mano de la Maquina de Estados del Chinchon.

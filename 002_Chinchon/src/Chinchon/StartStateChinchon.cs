@@ -1,7 +1,7 @@
 using System;
 using Scripts.Alvimex;
 using Scripts.Utils;
-using Scripts.Utils.ScriptableObjects;
+using ScriptableObjects;
 
 /**
  * Clase que representa el estado de inicio del juego del Chinchon.

@@ -53,7 +53,7 @@ namespace ChinchonTutorial
                     }
                     else
                     {
-                        MainDeck.DrawACard(PhysicalsContainers[1], _playerNumber);
+                        MainDeck.DrawACard(PhysicalsContainers[1], _playerNumber, false);
                     }
                     
                     _sleep.Load(2, 2);

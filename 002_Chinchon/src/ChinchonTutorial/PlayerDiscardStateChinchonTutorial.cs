@@ -1,146 +1,97 @@
 using Chinchon;
+using UnityEngine;
 using UnityEngine.UI;
-
 namespace ChinchonTutorial
 {
     /// <summary>
-    /// Discard turn shared by the human (0) and the CPU (1), gated by tutorial step numbers; case 4
-    /// is never loaded.
+    /// Tutorial discard step: waits for lesson steps 3 and 4 before the player may throw a card,
+    /// then routes to the CPU turn or to closing the game.
     /// </summary>
     public class PlayerDiscardStateChinchonTutorial : ChinchonStateMachine
     {
-        public PlayerDiscardStateChinchonTutorial(Toggle CloseToggle, int PlayerNumber)
-        {
-            _toggleCloseToggle = CloseToggle;
-            _current = new PlayerDrawDiscard();
-            _current.Load(0, 0.1f);
-            SetPlayerNumber(PlayerNumber);
-        }
-
+        private Sleep _sleep;
         private ChinchonFacadeTutorial Tutorial;
-        private Toggle _toggleCloseToggle;
+
+        public PlayerDiscardStateChinchonTutorial(Toggle CloseToggle, int NumPlayer = 0)
+        {
+            this.PlayerCloseToggle = CloseToggle;
+            this._playerNumber = NumPlayer;
+        }
 
         public override void OnEnter()
         {
-            // The facade is looked up by the object name Scripter, so that object must exist in
-            // the scene.
-            Tutorial = UnityEngine.GameObject.Find("Scripter").GetComponent<ChinchonFacadeTutorial>();
-
-            if (GetPlayerNumber() == 0)
-            {
-                // The timer is reset only when returning at the expected step; otherwise a message
-                // is shown and the case reached earlier is kept.
-                if(Tutorial.CurrentCase == 10)
-                    _current.Load(0, 0.1f);
-                else
-                {
-                    Tutorial.SetTutoMessage("ChinchonTutorial7", true);
-                }
-                
-                
-            }
-            else
-            {
-                if(Tutorial.CurrentCase == 8)
-                    _current.Load(0, 0.1f);
-                else
-                {
-                    Tutorial.SetTutoMessage("ChinchonTutorial4", true);
-                }
-            }
-                
-            
+            this.Tutorial = GameObject.Find("Scripter").GetComponent<ChinchonFacadeTutorial>();
+            this._sleep = new Sleep();
+            this.PlayerCloseToggle.interactable = false;
         }
-
         public override void OnUpdate()
         {
-            switch (_current.GetCurrentCase())
+            switch (this._sleep.GetCurrentCase())
             {
-                //Only show a close game message if that's the player's thought and has a possibility
                 case 0:
-                    if (GetPlayerNumber() == 0)
+                    this.PlayerCloseToggle.interactable = false;
+                    // Until the tutorial reaches step 3 the lesson message stays on screen and
+                    // this case repeats every frame.
+                    if (this.Tutorial.CurrentCase == 3)
                     {
-                        // The human moves on only at tutorial steps 11 or 12; the other player
-                        // moves on after a 2 s wait.
-                        if (Tutorial.CurrentCase == 11 || Tutorial.CurrentCase == 12)
-                        {
-                            _current.Load(1);
-                        } 
+                        this._sleep.Load(1, .5f);
                     }
                     else
-                        _current.Load(1, 2f);
+                        this.Tutorial.SetTutoMessage("ChinchonTutorial4", true);
                     break;
-                //Wait for Player click to validate the closing action
                 case 1:
-                    if (Continue)
+                    if (this.Tutorial.CurrentCase == 4)
                     {
-                        //Allow that player to have a chance to say yes or no
-                        _current.Load(2);
-                        Continue = false;
-                    }
-                    else if (GetPlayerNumber() != 0)
-                    {
-                        // The opponent's branch forces step 9 and shows Continue, because its side
-                        // does not use the toggle as a button.
-                        Tutorial.CurrentCase = 9;
-                        //This is needed but only for the opponent which is not using that icon as a button.
-                        Tutorial.ContinueButton.SetActive(true);
+                        // Cards are swapped only once step 4 is reached, so the lesson text
+                        // matches the hand the player sees.
+                        this.Tutorial.SwitchPlayerCards();
+                        this.PlayerCloseToggle.interactable = false;
+                        this._sleep.Load(2, .5f);
                     }
                     else
-                    {
-                        Tutorial.SetTutoMessage("ChinchonTutorial8", true);
-                    }
-
+                       this.Tutorial.SetTutoMessage("ChinchonTutorial5", true);
                     break;
                 case 2:
-                    // Unity's overloaded bool test: false when the toggle is null or destroyed.
-                    if (_toggleCloseToggle)
+                    // ThrownCard is set from outside this state; nothing happens until the player
+                    // actually throws a card.
+                    if (this.ThrownCard != null)
                     {
-                        if (_toggleCloseToggle.isOn && _current.IsChanged())
+                        this.PlayerCloseToggle.interactable = false;
+                        // When the player is closing, the discarded card goes down with the flag
+                        // false instead of true, unlike a normal discard.
+                        if (!this.IsPlayerClosing())
                         {
-                            _current.Load(3);
-                        }
-                        else if (!_toggleCloseToggle.isOn && _current.IsChanged())
-                        {
-                            _toggleCloseToggle.gameObject.SetActive(false);
-                            _current.Load(5);
+                            this.MainDeck.DiscardACardInADeck(PhysicalsContainers[1], this._playerNumber,
+                                this.ThrownCard, true, .5f);
                         }
                         else
                         {
-                            // Repeats every frame until the toggle changes state.
-                            Tutorial.CurrentCase = 13;
-                            Tutorial.SetTutoMessage("ChinchonTutorial11",true);
+                            this.MainDeck.DiscardACardInADeck(PhysicalsContainers[1], this._playerNumber,
+                                this.ThrownCard, false, .5f);
                         }
+                        this._sleep.Load(3, 1f);
                     }
-                    else
-                    {
-                        Tutorial.CurrentCase = 10;
-                        ThrownCard = null;
-                        _current.Load(6);
-                    }
-
+                    
                     break;
                 case 3:
-                    OnExit();
-                    break;
-                case 5:
-                    Tutorial.SwitchPlayerCards();
-                    _current.Load(6);
-                    break;
-                case 6:
-                    ThrownCard = null;
-                    OnExit();
-                    break;
-                default:
+                    // Cleared before leaving so a stale card is not discarded again on the next
+                    // visit to this state.
+                    this.ThrownCard = null;
+                    this._sleep.Stop();
+                    this.OnExit();
                     break;
             }
         }
 
         public override void OnExit()
         {
-            // The toggle state picks the next state and is read before the toggle is hidden.
-            OnExitCommonCode(_toggleCloseToggle.isOn ? ChinchonStatesEnum.CLOSE_GAME : ChinchonStatesEnum.PLAYER_DRAW);
-            _toggleCloseToggle.gameObject.SetActive(false);
+            // Read before the toggle is hidden, since the closing choice decides the next state.
+            bool Resp = this.IsPlayerClosing();
+            PlayerCloseToggle.gameObject.SetActive(false);
+            if (!Resp)
+                this.OnExitCommonCode(ChinchonStatesEnum.CPU);
+            else
+                this.OnExitCommonCode(ChinchonStatesEnum.CLOSE_GAME);
         }
     }
 }

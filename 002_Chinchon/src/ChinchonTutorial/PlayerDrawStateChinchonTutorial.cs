@@ -1,61 +1,99 @@
 using Chinchon;
+using UnityEngine;
 
 namespace ChinchonTutorial
 {
     /// <summary>
-    /// Human draw: waits for Continue, which the draw action sets; otherwise it keeps the tutorial
-    /// at step 7.
+    /// Tutorial draw step: after lesson step 2 the player clicks a deck to draw, and the draw pile
+    /// is refilled if it ran out.
     /// </summary>
     public class PlayerDrawStateChinchonTutorial : ChinchonStateMachine
     {
-        public PlayerDrawStateChinchonTutorial(int PlayerNumber = 0)
-        {
-            _current = new PlayerDrawDiscard();
-            _current.Load(0, 3f);
-            SetPlayerNumber(PlayerNumber);
-        }
-
+        private Sleep _sleep;
         private ChinchonFacadeTutorial Tutorial;
-
         public override void OnEnter()
         {
-            Tutorial = UnityEngine.GameObject.Find("Scripter").GetComponent<ChinchonFacadeTutorial>();
-            // Step 7 means this turn has been entered before, so a longer 2.5 s delay and the draw
-            // message are shown again.
-            if (Tutorial.CurrentCase == 7)
-            {
-                _current.Load(0, 2.5f);
-                Tutorial.SetTutoMessage("ChinchonTutorial7", true);
-            }
-            else
-                _current.Load(0, 0f);
+            this.Tutorial = GameObject.Find("Scripter").GetComponent<ChinchonFacadeTutorial>();
+            this._sleep = new Sleep();
         }
 
         public override void OnUpdate()
         {
-            switch (_current.GetCurrentCase())
+            switch (this._sleep.GetCurrentCase())
             {
                 case 0:
-                    //First we decide if the player wants to throw a card from the main deck or not
-                    if (Continue)
+                    if (this.Tutorial.CurrentCase == 2)
                     {
-                        Continue = false;
-                        _current.Load(1);
+                        // The zero delay moves on to input handling on the next update.
+                        this._sleep.Load(1, 0);
                     }
                     else
-                        Tutorial.CurrentCase = 7;
+                        this.Tutorial.SetTutoMessage("ChinchonTutorial3", true);
                     break;
                 case 1:
-                    OnExit();
+                    if (Input.GetMouseButtonDown(0))
+                    {
+                        // The tutorial player is always seat 0.
+                        int NumPlayer = 0;
+                        Ray ray = Camera.main.ScreenPointToRay
+                            (Input.mousePosition);
+                        if (Physics.Raycast(ray, out RaycastHit hit, 100.0f))
+                        {
+                            var objectHit = hit.collider.gameObject;
+                            if (objectHit != null)
+                            {
+                                if (objectHit.tag.Equals("Deck"))
+                                {
+                                    // With touch input, only the frame a touch begins counts, so
+                                    // one tap cannot draw more than once.
+                                    if (Input.touchCount == 0 || (Input.touchCount > 0
+                                        && Input.GetTouch(0).phase== TouchPhase.Began))
+                                    {
+                                        float Resp = 0f;
+                                        // Container 0 is the draw pile; any other deck hit draws
+                                        // from the discard pile with the flag false.
+                                        if (objectHit.Equals(this.PhysicalsContainers[0]))
+                                        {
+                                            Resp = this.MainDeck.DrawACard(objectHit, NumPlayer, true, true, .5f);
+                                        }
+                                        else
+                                        {
+                                            Resp = this.MainDeck.DrawACard(objectHit, NumPlayer, false, true, .5f);
+                                        }
+
+                                        // Waits for the draw animation length returned by
+                                        // DrawACard before going on.
+                                        this._sleep.Load(2, Resp);
+                                    }
+
+                                }
+                            }
+                        }
+
+                    }
                     break;
-                default:
+                case 2:
+                    // An empty draw pile is rebuilt from the discard pile, and the wait lasts as
+                    // long as that shuffle.
+                    if (PhysicalsContainers[0].transform.childCount > 0)
+                    {
+                        this._sleep.Load(3, 0);
+                    }
+                    else
+                    {
+                        this._sleep.Load(3, this.MainDeck.ChinchonShuffle(PhysicalsContainers[0].transform, PhysicalsContainers[1].transform));
+                    }
+                    break;
+                case 3:
+                    this._sleep.Stop();
+                    this.OnExit();
                     break;
             }
         }
 
         public override void OnExit()
         {
-            OnExitCommonCode(ChinchonStatesEnum.PLAYER_DISCARD);
+            this.OnExitCommonCode(ChinchonStatesEnum.PLAYER_DISCARD);
         }
     }
 }

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Scripts.Alvimex;
 using Scripts.Utils;
-using Scripts.Utils.ScriptableObjects;
-using static Scripts.Utils.ScriptableObjects.MatchConfiguration;
+using ScriptableObjects;
+using static ScriptableObjects.MatchConfiguration;
 
 namespace Chinchon.IA
 {

@@ -1,5 +1,5 @@
 using DG.Tweening;
-using ScriptableObjects.MatchConfiguration;
+using static ScriptableObjects.MatchConfiguration;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -113,7 +113,7 @@ namespace Scripts.Alvimex
             CenterScreenMessage.SetActive(true);
 
             var textMeshPro = CenterScreenMessage.transform.GetChild(0).GetComponent<TextMeshProUGUI>();
-            SetLocalizedText(textMeshPro, localeKey, completeText);
+            textMeshPro.SetLocalizedText(localeKey, completeText);
 
             StartCoroutine(EndAnimation(seconds, CenterScreenMessage));
 

@@ -4,15 +4,15 @@ using UnityEngine.Localization.Settings;
 
 namespace Scripts.Utils
 {
-    public class UnityLocalizationExtension
+    public static class UnityLocalizationExtension
     {
-        public static string GetStringForUI(string localeKey)
+        public static string GetStringForUI(this string localeKey)
         {
             // Every key is looked up in the single table "AlvimexLocalizationTable".
             return LocalizationSettings.StringDatabase.GetLocalizedString("AlvimexLocalizationTable", localeKey);
         }
 
-        public static void SetLocale(int localeId)
+        public static void SetLocale(this int localeId)
         {
             // localeId indexes the available locales list, so it must be between 0 and the locale
             // count minus one.
@@ -24,7 +24,7 @@ namespace Scripts.Utils
         /// e.g. "Round {localeKey}" becomes "Round " plus the text; a template without the
         /// placeholder is ignored and only the translation is shown.
         /// </summary>
-        public static void SetLocalizedText(TMP_Text UITextElement, string localeKey, string completeText = "{localeKey}")
+        public static void SetLocalizedText(this TMP_Text UITextElement, string localeKey, string completeText = "{localeKey}")
         {
             string finalText = "";
 

@@ -1,0 +1,46 @@
+// Test helpers: the settings folder is a temporary one, tests run one at a time (the engine is
+// one process-wide loop), and each test starts the host's scenes afresh.
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    public static class Setup
+    {
+        public static readonly string DataPath = Path.Combine(Path.GetTempPath(), "alvimex-tests-" + Environment.ProcessId);
+
+        [ModuleInitializer]
+        internal static void Init()
+        {
+            Directory.CreateDirectory(DataPath);
+            Environment.SetEnvironmentVariable("ALVIMEX_DATA_PATH", DataPath);
+        }
+
+        public static string ConfigFile => Path.Combine(DataPath, "config.uration");
+
+        /// <summary>Starts the host as the start command does and waits for the main menu.</summary>
+        public static Logica_Menu_Principal Boot()
+        {
+            Host.Scenes.Start();
+            Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<Logica_Menu_Principal>() != null, 5), "the main menu did not open");
+            Engine.RunFor(0.1f);
+            return UnityEngine.Object.FindObjectOfType<Logica_Menu_Principal>();
+        }
+
+        /// <summary>Types one command, as at the running program.</summary>
+        public static string Type(string command)
+        {
+            var output = new StringWriter();
+            var wait = UnityEngine.Input.Command(command, output);
+            Engine.RunFor(Math.Max(wait, 0.05f));
+            return output.ToString();
+        }
+
+        public static string Screen() => UnityEngine.Input.Look();
+    }
+}
