@@ -28,11 +28,15 @@ namespace Host
             Resources.Register("Modelos/Shadow", () => Obj("Shadow", null, typeof(Image), typeof(LayoutElement)));
             SceneManager.Register(Boot, BuildBoot);
             SceneManager.Register("MenuPrincipal", BuildMenuPrincipal);
-            RegisterGameScenes();
+            RegisterChinchonScenes();
+            RegisterChinchonTutorialScene();
+            RegisterBriscaScenes();
             SceneManager.LoadScene(Boot);
         }
 
-        static partial void RegisterGameScenes();
+        static partial void RegisterChinchonScenes();
+        static partial void RegisterChinchonTutorialScene();
+        static partial void RegisterBriscaScenes();
 
         /// <summary>The boot scene: Initialization, and the Sonido object kept across scenes.</summary>
         static void BuildBoot()
