@@ -46,7 +46,8 @@ public static class SaveSystem
     }
 
     /// <summary>
-    /// Restricts deserialization to AlvimexConfiguration; any other type name in the file throws.
+    /// Restricts deserialization to AlvimexConfiguration and the type of its IALevel field; any
+    /// other type name in the file throws.
     /// </summary>
     private sealed class ConfigurationBinder : SerializationBinder
     {
@@ -54,6 +55,8 @@ public static class SaveSystem
         {
             if (typeName == typeof(AlvimexConfiguration).FullName)
                 return typeof(AlvimexConfiguration);
+            if (typeName == typeof(Scripts.Alvimex.IALevelEnum).FullName)
+                return typeof(Scripts.Alvimex.IALevelEnum);
 
             throw new SerializationException("Unexpected type in save file: " + typeName);
         }
