@@ -15,10 +15,10 @@ namespace Host
             var logica = Obj("Logica", null).AddComponent<Logica_Menu_Principal>();
 
             var principal = Obj("MenuPrincipal", canvas).transform;
-            var juegos = Panel("SeleccionJuegos", canvas, Menus.SELECCIONAR_JUEGOS);
-            var opciones = Panel("Opciones", canvas, Menus.OPCIONES);
-            var opcionesJuego = Panel("OpcionesJuego", canvas, Menus.OPCIONES_JUEGO);
-            var tutoriales = Panel("Tutoriales", canvas, Menus.SELECT_TUTORIAL);
+            var juegos = Panel("MenuSeleccionJuegos", canvas, Menus.SELECCIONAR_JUEGOS);
+            var opciones = Panel("MenuOpciones", canvas, Menus.OPCIONES);
+            var opcionesJuego = Panel("MenuOpcionesJuego", canvas, Menus.OPCIONES_JUEGO);
+            var tutoriales = Panel("MenuTutoriales", canvas, Menus.SELECT_TUTORIAL);
             logica.lista_menus = new List<GameObject> { juegos, opciones, opcionesJuego, tutoriales };
 
             logica.bloqueo_menu_principal = Hidden(Obj("BloqueoMenuPrincipal", canvas, typeof(Image)));
