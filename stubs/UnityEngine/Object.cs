@@ -179,7 +179,7 @@ namespace UnityEngine
             return default;
         }
 
-        /// <summary>Finds an active object by name, or by path "a/b" from a root.</summary>
+        /// <summary>Finds an active object by name.</summary>
         public static GameObject Find(string name)
         {
             foreach (var go in Engine.AllObjects())
