@@ -26,7 +26,7 @@ namespace Tests
             Setup.Type("click TutorialButton");
         }
 
-        /// <summary>Boots afresh: a saved configuration does not load yet (SaveSystem's binder, job 2).</summary>
+        /// <summary>Boots with no saved configuration, so the lesson's 40-card deck is dealt.</summary>
         static void Boot()
         {
             System.IO.File.Delete(Setup.ConfigFile);

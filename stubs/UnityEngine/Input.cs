@@ -79,6 +79,9 @@ namespace UnityEngine
 
         public static void Drag(GameObject card, GameObject target)
         {
+            // The pointer goes through a graphic that is no raycast target: it can't be picked up.
+            if (card.TryGetComponent<Graphic>(out var graphic) && !graphic.raycastTarget)
+                throw new ArgumentException(card.name + " can't be picked up");
             var data = new PointerEventData(EventSystem.current) { pointerDrag = card, position = card.transform.position };
             pointerTarget = card;
             foreach (var h in card.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(data);
