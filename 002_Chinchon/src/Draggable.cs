@@ -193,9 +193,9 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 			    // The trump swap starts only when the check returns the last child index.
 			    if (resultado == transform.parent.childCount - 1)
 			    {
-				    var num = GetComponent<Cartas_Esp>().numCarta;
+				    var num = GetComponent<Cartas_Esp>().nombre;
 				    for (var i = 0; i < transform.parent.childCount; i++)
-					    if (transform.parent.GetChild(i).GetComponent<Cartas_Esp>().numCarta == num)
+					    if (transform.parent.GetChild(i).GetComponent<Cartas_Esp>().nombre == num)
 					    {
 						    nCarta = i;
 						    break;
