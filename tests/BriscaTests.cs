@@ -98,12 +98,31 @@ namespace Tests
         }
 
         [Fact]
-        public void TheSevenOfTrumpsTakesTheTrumpCardEvenWithAnotherSevenInHand()
+        public void OnlyTheSevenOrTheTwoOfTrumpsTakesTheTrumpCardEvenWithAnotherSevenInHand()
         {
             // The player holds E1, C7, O7 and the muestra is the three of golds.
             var game = StartBrisca(815);
             Assert.False(game.IA_Lista);
             Assert.Equal("O3", game.muestra.name);
+
+            GameObject Card(string name) => game.mazoList.Single(c => c.name == name);
+            var (muestra, drawn) = (game.muestra, game.num_carta_actual);
+            foreach (var (trump, hand, index) in new[]
+            {
+                ("O12", new[] { "O2", "O7" }, 1),   // a high trump card: the seven
+                ("O10", new[] { "O2" }, -1),        // not the two
+                ("O7", new[] { "C2", "O2" }, 1),    // a low one: the two
+                ("O6", new[] { "O7" }, -1),         // not the seven
+                ("C12", new[] { "O7", "B7" }, -1),  // only a card of the trump suit
+            })
+            {
+                game.muestra = Card(trump);
+                Assert.Equal(index, game.comprobarMuestra(hand.Select(Card).ToList()));
+            }
+            game.muestra = muestra;
+            game.num_carta_actual = 40;             // nothing left to take once the deck is out
+            Assert.Equal(-1, game.comprobarMuestra(game.cartasJ1));
+            game.num_carta_actual = drawn;
 
             Setup.Type("drag Mano_JUG1_O7 onto MuestraDropzone");
             Engine.RunFor(1.6f);
