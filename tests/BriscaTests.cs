@@ -22,10 +22,7 @@ namespace Tests
 
         static string RowText(string row, int cell) => GameObject.Find(row).transform.GetChild(cell).GetComponent<TMPro.TextMeshProUGUI>().text;
 
-        /// <summary>
-        /// A first start: a later start can't read the saved settings back yet (SaveSystem's binder
-        /// refuses IALevelEnum), which is the boot job's to mend.
-        /// </summary>
+        /// <summary>A first start, with no saved settings from another test.</summary>
         static void Boot()
         {
             System.IO.File.Delete(Setup.ConfigFile);
