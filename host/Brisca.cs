@@ -24,24 +24,8 @@ namespace Host
             // The drop zone over the trump card: a hand card dropped here asks for the swap.
             Obj("MuestraDropzone", mesa.panel, "Muestra", typeof(Image), typeof(Dropzone));
 
-            logica.panel_Principal = mesa.panel;
-            logica.EndingPanel = mesa.endingPanel;
-            logica.mazo = mesa.mazo;
-            logica.muestraPH = mesa.muestraPH;
-            logica.btnSalir = mesa.btnSalir;
-            logica.nombre1 = mesa.nombre1;
-            logica.nombre2 = mesa.nombre2;
-            logica.g_jug1 = mesa.g_jug1;
-            logica.g_jug2 = mesa.g_jug2;
-            logica.manoJ1_content = mesa.manoJ1;
-            logica.manoJ2_content = mesa.manoJ2;
+            Wire(logica, mesa);
             logica.tFrente = mesa.frente;
-            logica.CartaAnimacionMazo = mesa.cartaAnimacionMazo;
-            logica.Moneda = mesa.moneda;
-            logica.Repartir = mesa.repartir;
-            logica.mazo_PH = mesa.mazo_PH;
-            logica.bloqueo_J1 = mesa.bloqueo;
-            logica.PlayersBGs = mesa.fondos;
         }
 
         static void BuildBriscaTutorial()
@@ -56,6 +40,12 @@ namespace Host
             logica.TutorialText = Text("TextoTutorial", logica.TutorialPanel.transform);
             logica.TutorialButton = Button("BotonTutorial", logica.TutorialPanel.transform, logica.Clicked);
 
+            Wire(logica, mesa);
+        }
+
+        /// <summary>The inspector fields Brisca1J and BriscaTutorial share, by name.</summary>
+        static void Wire(dynamic logica, BriscaMesa mesa)
+        {
             logica.panel_Principal = mesa.panel;
             logica.EndingPanel = mesa.endingPanel;
             logica.mazo = mesa.mazo;
