@@ -21,7 +21,12 @@ namespace Host
         {
             var scripter = Obj("Scripter", null, typeof(ChinchonFacade), typeof(GameController));
             var facade = scripter.GetComponent<ChinchonFacade>();
-            var table = BuildChinchonTable(scripter, facade, facade.ContinueToNextState, facade.AddRemoveCardToMatchContainer);
+            Wire(facade, BuildChinchonTable(scripter, facade, facade.ContinueToNextState, facade.AddRemoveCardToMatchContainer, true));
+        }
+
+        /// <summary>The inspector fields ChinchonFacade and ChinchonFacadeTutorial share, by name.</summary>
+        static void Wire(dynamic facade, ChinchonTable table)
+        {
             facade.NewDeck = table.Deck;
             facade.ScreenBlocker = table.ScreenBlocker;
             facade.PlayerCloseToggle = table.PlayerCloseToggle;
@@ -49,9 +54,9 @@ namespace Host
         /// Builds the Chinchón table both Chinchón scenes share around the Scripter (which holds the
         /// facade): Animations and Deck on it, the piles tagged Deck, the hands, the meld panels under
         /// CalculationPanels, Principal with ContinueBtn, the close toggle, the end panel with its
-        /// SceneChanger buttons, and the table with Grounds.
+        /// SceneChanger buttons (next round in the game only), and the table with Grounds.
         /// </summary>
-        public static ChinchonTable BuildChinchonTable(GameObject scripter, Interfaces.IGame game, UnityAction continueToNextState, UnityAction addRemoveCardToMatchContainer)
+        public static ChinchonTable BuildChinchonTable(GameObject scripter, Interfaces.IGame game, UnityAction continueToNextState, UnityAction addRemoveCardToMatchContainer, bool nextRoundButton)
         {
             Camera();
             Obj("Mesa", null, typeof(MeshRenderer), typeof(Grounds));
@@ -137,7 +142,7 @@ namespace Host
                 Text("Ronda" + i, fila);
                 Text("Total" + i, fila);
             }
-            Button("SiguienteRonda", table.EndPanel.transform, sceneChanger.ChinchonLoadNextMatch);
+            if (nextRoundButton) Button("SiguienteRonda", table.EndPanel.transform, sceneChanger.ChinchonLoadNextMatch);
             Button("VolverMenu", table.EndPanel.transform, sceneChanger.BackToMainMenu);
             Hidden(table.EndPanel);
             return table;

@@ -26,10 +26,12 @@ namespace Tests
             Setup.Type("click TutorialButton");
         }
 
-        /// <summary>Boots with no saved configuration, so the lesson's 40-card deck is dealt.</summary>
+        /// <summary>Boots with the lesson's 40-card deck at the first round, whatever another test left.</summary>
         static void Boot()
         {
             System.IO.File.Delete(Setup.ConfigFile);
+            var config = ScriptableObjects.MatchConfiguration.GetInstance();
+            (config.NumCardsInDeck, config.CurrentRound) = (40, 1);
             Setup.Boot();
         }
 
@@ -70,7 +72,7 @@ namespace Tests
         /// </summary>
         [Theory]
         [InlineData("Mazo", "C5", "C3", "5")]
-        [InlineData("Descartes", "C7", "C7", "3")]
+        [InlineData("Descarte", "C7", "C7", "3")]
         public void TutorialRunsThroughItsStepsToTheEndPanel(string pile, string drawn, string discarded, string points)
         {
             Boot();
@@ -95,30 +97,30 @@ namespace Tests
             Setup.Type("click Cerrar");
             Assert.True(tutorial.IsPlayerClosing());
             Next(tutorial, "ChinchonTutorial5", "PLAYER_DISCARD");
-            Setup.Type("drag Mano_JUG1" + discarded + " onto Descartes");
+            Setup.Type("drag Mano_JUG1" + discarded + " onto Descarte");
             Next(tutorial, "ChinchonTutorial6", "CLOSE_GAME");
             Assert.Equal(discarded, tutorial.PhysicalsContainers[1].transform.GetChild(tutorial.PhysicalsContainers[1].transform.childCount - 1).name);
 
             // Continue opens only once both melds are laid and the loose card is under 6.
             Assert.True(Engine.RunUntil(() => tutorial.CurrentStateEnum == "SELECT_HAND", 2));
             var continueButton = tutorial.ContinueButton.GetComponent<Button>();
-            foreach (var card in new[] { "O11", "C11", "E11" }) Setup.Type("drag Mano_JUG1" + card + " onto HuecoCombinacion1Jugador1");
+            foreach (var card in new[] { "O11", "C11", "E11" }) Setup.Type("drag Mano_JUG1" + card + " onto Jugada1");
             Assert.False(continueButton.interactable);
-            foreach (var card in new[] { "O12", "C12", "E12" }) Setup.Type("drag Mano_JUG1" + card + " onto HuecoCombinacion2Jugador1");
+            foreach (var card in new[] { "O12", "C12", "E12" }) Setup.Type("drag Mano_JUG1" + card + " onto Jugada2");
             Assert.True(continueButton.interactable);
             Setup.Type("click ContinueBtn");
 
             // The calculation lays the CPU's 11 and 12 off onto the player's sets.
             Next(tutorial, "ChinchonTutorial7", "CALCULATION");
             Assert.True(Engine.RunUntil(() => tutorial.ContinueButton.activeSelf, 8), "the calculation did not end");
-            Assert.Equal(new[] { "Mano_JUG1O11", "Mano_JUG1C11", "Mano_JUG1E11", "Mano_JUG2B11" }, Cards(GameObject.Find("CartasCombinacion1Jugador1")));
+            Assert.Equal(new[] { "Mano_JUG1O11", "Mano_JUG1C11", "Mano_JUG1E11", "Mano_JUG2B11" }, Cards(GameObject.Find("Jugada1")));
             Setup.Type("click ContinueBtn");
 
             Assert.True(Engine.RunUntil(() => tutorial.EndPanel.activeSelf, 2), "no end panel");
             Assert.Equal("END_GAME", tutorial.CurrentStateEnum);
             Assert.Equal(6, tutorial.CurrentCase);
-            Assert.Equal(points, GameObject.Find("PuntosRonda1").GetComponent<TMPro.TextMeshProUGUI>().text);
-            Assert.Equal("7", GameObject.Find("PuntosRonda2").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal(points, GameObject.Find("Ronda1").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal("7", GameObject.Find("Ronda2").GetComponent<TMPro.TextMeshProUGUI>().text);
         }
     }
 }
