@@ -47,7 +47,10 @@ namespace Tests
             }
             finally
             {
+                GlobalConfig.SetPlayerName("Player");
+                GlobalConfig.SetLanguage(0);
                 0.SetLocale();
+                (match.NumCardsInDeck, match.MaxMatches, match.IALevel) = (40, 0, IALevelEnum.EASY);
                 File.Delete(Setup.ConfigFile);
             }
         }

@@ -112,7 +112,7 @@ namespace Tests
 
             // Calculation lays off the CPU's cards onto the melds, then Continue counts down.
             WaitFor(game, ChinchonStatesEnum.CALCULATION, 2);
-            Assert.True(Engine.RunUntil(() => Setup.Screen().Contains("Continuar ("), 15));
+            Assert.True(Engine.RunUntil(() => Setup.Screen().Contains(Scripts.Utils.UnityLocalizationExtension.GetStringForUI("Continue") + " ("), 15));
             var cpuPoints = ChinchonOperations.TransformChildrenToCardsList(GameObject.Find("ManoJugador2").transform).Sum(c => c.numCarta);
             Setup.Type("click ContinueBtn");
             WaitFor(game, ChinchonStatesEnum.END_GAME, 2);
