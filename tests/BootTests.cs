@@ -33,12 +33,10 @@ namespace Tests
             GlobalConfig.SetLanguage(1);
             (match.NumCardsInDeck, match.MaxMatches, match.IALevel) = (48, 3, IALevelEnum.NORMAL);
             SaveSystem.SaveConfig(new AlvimexConfiguration());
-            GlobalConfig.SetPlayerName("Player");
-            GlobalConfig.SetLanguage(0);
-            (match.NumCardsInDeck, match.MaxMatches, match.IALevel) = (40, 0, IALevelEnum.EASY);
             try
             {
                 var menu = Setup.Boot();
+                match = MatchConfiguration.GetInstance();
                 Assert.Equal(("Ana", 0.3f, 0.1f, 1), (GlobalConfig.GetPlayerName(), GlobalConfig.GetAudioVolume(), GlobalConfig.GetMusicVolume(), GlobalConfig.GetLanguage()));
                 Assert.Equal((48, 3, IALevelEnum.NORMAL), (match.NumCardsInDeck, match.MaxMatches, match.IALevel));
                 // The menu shows them, in English.
@@ -47,10 +45,6 @@ namespace Tests
             }
             finally
             {
-                GlobalConfig.SetPlayerName("Player");
-                GlobalConfig.SetLanguage(0);
-                0.SetLocale();
-                (match.NumCardsInDeck, match.MaxMatches, match.IALevel) = (40, 0, IALevelEnum.EASY);
                 File.Delete(Setup.ConfigFile);
             }
         }
@@ -74,6 +68,7 @@ namespace Tests
             var text = new GameObject("Texto").AddComponent<TMPro.TextMeshProUGUI>();
             try
             {
+                0.SetLocale();
                 text.SetLocalizedText("Round", "{localeKey}: 2");
                 Assert.Equal("Ronda: 2", text.text);
                 1.SetLocale();

@@ -31,6 +31,7 @@ namespace Tests
         static void Config(IALevelEnum level, int cards)
         {
             var config = MatchConfiguration.GetInstance();
+            config.GameId = GamesEnum.CHINCHON; // as the menu sets it
             config.IALevel = level;
             config.NumCardsInDeck = cards;
             config.CurrentRound = 1;

@@ -23,9 +23,18 @@ namespace Tests
 
         public static string ConfigFile => Path.Combine(DataPath, "config.uration");
 
-        /// <summary>Starts the host as the start command does and waits for the main menu.</summary>
+        /// <summary>
+        /// Starts the host as the start command does and waits for the main menu. As in a new
+        /// process, the settings held in memory are the defaults again until the saved file loads.
+        /// </summary>
         public static Logica_Menu_Principal Boot()
         {
+            UnityEngine.Object.DestroyImmediate(ScriptableObjects.MatchConfiguration.GetInstance());
+            GlobalConfig.SetPlayerName("Player");
+            GlobalConfig.SetAudioVolume(.6f);
+            GlobalConfig.SetMusicVolume(.25f);
+            GlobalConfig.SetLanguage(0);
+            Scripts.Utils.UnityLocalizationExtension.SetLocale(0);
             Host.Scenes.Start();
             Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<Logica_Menu_Principal>() != null, 5), "the main menu did not open");
             Engine.RunFor(0.1f);
