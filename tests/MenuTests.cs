@@ -77,8 +77,8 @@ namespace Tests
         [Fact]
         public void GameOptionsAreSavedWhenTheGameIsLaunched()
         {
-            var match = MatchConfiguration.GetInstance();
             Setup.Boot();
+            var match = MatchConfiguration.GetInstance();
             try
             {
                 Setup.Type("click Jugar");
@@ -92,11 +92,7 @@ namespace Tests
                 var saved = SaveSystem.LoadConfig();
                 Assert.Equal((48, IALevelEnum.NORMAL, 3, "NaipesLibres-ES-48-L-N"), (saved.CurrentNumberCards, saved.IALevel, saved.MaxMatches, saved.CurrentDeckName));
             }
-            finally
-            {
-                (match.NumCardsInDeck, match.IALevel, match.MaxMatches) = (40, IALevelEnum.EASY, 0);
-                File.Delete(Setup.ConfigFile);
-            }
+            finally { File.Delete(Setup.ConfigFile); }
 
             static string Option(int i) => UnityEngine.Object.FindObjectOfType<Logica_Menu_Principal>().desplegable_numero_cartas_mazo.options[i].text;
         }
