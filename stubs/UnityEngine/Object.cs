@@ -15,8 +15,6 @@ namespace UnityEngine
 
         public virtual string name { get => _name; set => _name = value ?? ""; }
 
-        public int GetInstanceID() => RuntimeHelpers.Id(this);
-
         public static implicit operator bool(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
 
         public static bool operator ==(Object a, Object b)
@@ -36,23 +34,10 @@ namespace UnityEngine
         public static Object Instantiate(Object original) => Cloner.Clone(original, null);
         public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent);
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            var clone = (T)Cloner.Clone(original, null);
-            var t = clone is GameObject g ? g.transform : (clone as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return clone;
-        }
-
         /// <summary>Takes effect at the end of the frame, as in Unity.</summary>
         public static void Destroy(Object obj)
         {
             if (obj) Engine.destroyQueue.Add(obj);
-        }
-
-        public static void Destroy(Object obj, float t)
-        {
-            if (obj) Engine.Schedule(t, () => Destroy(obj));
         }
 
         public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
@@ -75,9 +60,6 @@ namespace UnityEngine
                         if (type.IsInstanceOfType(c) && c) return c;
             return null;
         }
-
-        public static T[] FindObjectsOfType<T>() where T : Object =>
-            Engine.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
     }
 
     internal static class RuntimeHelpers
@@ -98,14 +80,13 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
 
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             transform = new Transform();
             transform.AttachTo(this);
             this.components.Add(transform);
             Engine.roots.Add(transform);
-            foreach (var t in components) AddComponent(t);
         }
 
         public string tag { get => _tag; set => _tag = value ?? "Untagged"; }
@@ -155,8 +136,6 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
 
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-
         /// <summary>This object first, then its descendants depth first, as Unity orders them.</summary>
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
@@ -172,13 +151,6 @@ namespace UnityEngine
             foreach (var child in go.transform.children) Collect(child.gameObject, includeInactive, found);
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (var t = transform; t != null; t = t.parent)
-                if (t.gameObject.TryGetComponent<T>(out var c)) return c;
-            return default;
-        }
-
         /// <summary>Finds an active object by name.</summary>
         public static GameObject Find(string name)
         {
@@ -186,11 +158,6 @@ namespace UnityEngine
                 if (go.activeInHierarchy && go.name == name) return go;
             return null;
         }
-
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-
-        public static GameObject FindGameObjectWithTag(string tag) =>
-            Engine.AllObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
 
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             Engine.AllObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
@@ -212,15 +179,12 @@ namespace UnityEngine
         public Component GetComponent(Type type) => _gameObject.GetComponent(type);
         public bool TryGetComponent<T>(out T component) => _gameObject.TryGetComponent(out component);
         public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => _gameObject.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -235,17 +199,12 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopAllCoroutines() { foreach (var co in Engine.coroutines.Where(c => c.owner == this)) co.done = true; }
-
         /// <summary>Calls the named method of this script after the delay, while it lives.</summary>
         public void Invoke(string methodName, float time)
         {
             var method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             Engine.Schedule(time, () => { if (this && method != null) method.Invoke(this, null); });
         }
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class ScriptableObject : Object

@@ -115,8 +115,6 @@ namespace DG.Tweening
             apply(t);
             if (t >= 1f) killed = true;
         }
-
-        public void Kill() => killed = true;
     }
 
     public class Tweener : Tween { }

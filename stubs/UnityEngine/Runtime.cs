@@ -66,10 +66,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) => values[key] = value;
         public static void SetInt(string key, int value) => values[key] = value;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void Save() { }
     }
 
     public static class Resources
@@ -164,8 +160,6 @@ namespace UnityEngine
         /// <summary>The last state played; no animation is run.</summary>
         public string CurrentState { get; private set; }
         public void Play(string stateName) => CurrentState = stateName;
-        public void SetTrigger(string name) => CurrentState = name;
-        public void SetBool(string name, bool value) { }
     }
 
     public class Collider : Component
@@ -181,8 +175,6 @@ namespace UnityEngine
     public sealed class CanvasGroup : Component
     {
         public bool blocksRaycasts = true;
-        public bool interactable = true;
-        public float alpha = 1f;
     }
 
     public sealed class Camera : Behaviour
@@ -241,8 +233,6 @@ namespace UnityEngine.SceneManagement
             if (!_builders.ContainsKey(name)) throw new ArgumentException("Scene '" + name + "' is not registered.");
             pending = name;
         }
-
-        public static void LoadScene(int index) => LoadScene(_builders.Keys.ElementAt(index));
 
         public static Scene GetActiveScene() => new Scene { name = _active };
 

@@ -13,15 +13,12 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal abstract UnityEventBase Copy();
-        public abstract void RemoveAllListeners();
     }
 
     public class UnityEvent : UnityEventBase
     {
         private List<UnityAction> _listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => _listeners.Add(call);
-        public void RemoveListener(UnityAction call) => _listeners.Remove(call);
-        public override void RemoveAllListeners() => _listeners.Clear();
         public void Invoke() { foreach (var l in _listeners.ToList()) l(); }
 
         internal override UnityEventBase Copy()
@@ -36,8 +33,6 @@ namespace UnityEngine.Events
     {
         private List<UnityAction<T0>> _listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => _listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => _listeners.Remove(call);
-        public override void RemoveAllListeners() => _listeners.Clear();
         public void Invoke(T0 arg0) { foreach (var l in _listeners.ToList()) l(arg0); }
 
         internal override UnityEventBase Copy()
@@ -180,7 +175,6 @@ namespace UnityEngine.UI
     {
         public Transform content;
         public bool horizontal = true, vertical = true;
-        public float verticalNormalizedPosition = 1f;
     }
 
     public class LayoutElement : Behaviour
