@@ -144,6 +144,7 @@ namespace Tests
         {
             Assert.Equal(fullMatched, ChinchonOperations.IsHandFullMatched(Cards(cards)));
             Assert.Equal(chinchon, ChinchonOperations.GotAChinchon(Cards(cards)));
+            Assert.Equal(fullMatched, ChinchonOperations.IsValidMatch(Cards(cards)));
         }
 
         [Theory]
@@ -198,6 +199,16 @@ namespace Tests
             var ia = Cpu(level, hand);
             Assert.Equal(discard, ia.CardToBeDiscarded().nombre);
             Assert.Equal(closes, ia.IsCPUEnded());
+        }
+
+        [Fact]
+        public void NormalCpuClosesOnTheCardItDrewNotOnTheDiscardItLeft()
+        {
+            var ia = Cpu(IALevelEnum.NORMAL, "O1 O2 O3 C5 E5 B5 C12");
+            Assert.True(ia.DrawFromMainDeck(Cards("E1")[0]));
+            ia.SetHand(Cards("O1 O2 O3 C5 E5 B5 C12 E11"));
+            Assert.Equal("C12", ia.CardToBeDiscarded().nombre);
+            Assert.False(ia.IsCPUEnded());
         }
 
         /// <summary>Puts hand cards of the player into a container, as the deck deals them.</summary>

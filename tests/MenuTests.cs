@@ -138,6 +138,18 @@ namespace Tests
             Assert.Null(music.clip);
         }
 
+        [Fact]
+        public void SonidoStaysOneWhenItsSceneLoadsAgain()
+        {
+            Setup.Boot();
+            var sonido = Sonido.Instance;
+            SceneManager.LoadScene(Host.Scenes.Boot);
+            Engine.RunFor(0.5f);
+            Assert.True(Shown("MenuPrincipal"));
+            Assert.Same(sonido, Sonido.Instance);
+            Assert.Single(Setup.Screen().Split('\n'), line => line.Trim() == "Sonido");
+        }
+
         static string Capture(Action action)
         {
             var output = new StringWriter();

@@ -13,13 +13,16 @@ namespace Tests
         public void ChildrenChangeSortsAHandBySuitWhenACardArrivesAndNamesIt()
         {
             Engine.Reset();
-            var hand = new GameObject("Hand").AddComponent<ChildrenChange>();
+            var cards = new SpaCardsMocks();
+            var handObject = new GameObject("Hand");
+            cards.Golds7.transform.SetParent(handObject.transform); // held before it wakes
+            var hand = handObject.AddComponent<ChildrenChange>();
             var counts = new List<int>();
             hand.OnChildrenCountChange.AddListener(counts.Add);
-            var cards = new SpaCardsMocks();
-            foreach (var card in new[] { cards.Wands1, cards.Golds7, cards.Cups3 }) card.transform.SetParent(hand.transform);
+            foreach (var card in new[] { cards.Wands1, cards.Cups3 }) card.transform.SetParent(hand.transform);
             Engine.Step();
             Assert.Equal(new[] { "O7", "C3", "B1" }, Names(hand.transform));
+            Assert.Equal("C3", hand.GetNewChildTransform().name);
 
             cards.Golds2.transform.SetParent(hand.transform);
             Engine.Step();

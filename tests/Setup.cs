@@ -30,6 +30,7 @@ namespace Tests
         public static Logica_Menu_Principal Boot()
         {
             UnityEngine.Object.DestroyImmediate(ScriptableObjects.MatchConfiguration.GetInstance());
+            if (Sonido.Instance != null) UnityEngine.Object.DestroyImmediate(Sonido.Instance.gameObject);
             GlobalConfig.SetPlayerName("Player");
             GlobalConfig.SetAudioVolume(.6f);
             GlobalConfig.SetMusicVolume(.25f);

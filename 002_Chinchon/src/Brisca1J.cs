@@ -802,8 +802,8 @@ public class Brisca1J : MonoBehaviour
         int totalCards = mazoList.Count;
 
         List<GameObject> barajado = new List<GameObject>();
-        // Only _cartasBaraja cards are drawn into the shuffled list. With a 48-card build and a
-        // smaller count, the leftover cards stay instantiated but are dropped from mazoList.
+        // Only _cartasBaraja cards are drawn into the shuffled list; the cards left over are
+        // destroyed.
         for (int i = 0; i < _cartasBaraja; i++)
         {
             // Draws a uniform index in 0..totalCards-1 and shrinks the range for the next pick.
@@ -814,6 +814,7 @@ public class Brisca1J : MonoBehaviour
             barajado[i].transform.SetParent(mazo.transform);
             mazoList.RemoveAt(numRandom);
         }
+        foreach (GameObject sobrante in mazoList) Destroy(sobrante);
         // From here on mazoList holds the dealt order. Index num_carta_actual is the next card to
         // draw, and the last index holds the muestra.
         mazoList = barajado;
@@ -1421,7 +1422,7 @@ public class Brisca1J : MonoBehaviour
                                 {
                                     if (ganador > -1)
                                     {
-                                        if (c2.puntos > cartasJ2[ganador].gameObject.GetComponent<Cartas_Esp>().puntos) ganador = 2;
+                                        if (c3.puntos > cartasJ2[ganador].gameObject.GetComponent<Cartas_Esp>().puntos) ganador = 2;
                                     }
                                     else
                                         ganador = 2;
@@ -1443,7 +1444,7 @@ public class Brisca1J : MonoBehaviour
                                     if (c3.palo == m.palo)
                                         if (ganador > -1)
                                         {
-                                            if (c2.valor > cartasJ2[ganador].gameObject.GetComponent<Cartas_Esp>().valor) ganador = 2;
+                                            if (c3.valor > cartasJ2[ganador].gameObject.GetComponent<Cartas_Esp>().valor) ganador = 2;
                                         }
                                         else
                                             ganador = 2;

@@ -326,6 +326,8 @@ public class Logica_Menu_Principal : MonoBehaviour
                     desplegable_numero_cartas_mazo.value = i;
                 }
             }
+            // The count follows the option shown, also when the saved one is not offered.
+            CambiarNumeroCartas();
         }
         catch (System.FormatException)
         {

@@ -14,8 +14,7 @@ public static class SaveSystem
     public static void SaveConfig(AlvimexConfiguration Config)
     {
         BinaryFormatter formatter = new BinaryFormatter();
-        // The stream is not in a using block, so if Serialize throws, the file handle stays open.
-        FileStream Stream = new FileStream(_path, FileMode.Create);
+        using FileStream Stream = new FileStream(_path, FileMode.Create);
 
         formatter.Serialize(Stream, Config);
 
@@ -28,7 +27,7 @@ public static class SaveSystem
         {
             BinaryFormatter formatter = new BinaryFormatter();
             formatter.Binder = new ConfigurationBinder();
-            FileStream stream = new FileStream(_path, FileMode.Open);
+            using FileStream stream = new FileStream(_path, FileMode.Open);
 
             // Returns null if the file holds some other object, and null when no file exists;
             // callers must handle both.

@@ -16,7 +16,9 @@ public class Sleep
 
     private float SecondsIncrement;
 
-    private Integer acceso; //variable para acceder desde MonoBehaviour al case en el que se ha parado el programa
+    private Integer acceso;
+
+    private int _loads; // counts Load calls, so only the latest wait moves to its case //variable para acceder desde MonoBehaviour al case en el que se ha parado el programa
 
     public Sleep()
     {
@@ -42,12 +44,14 @@ public class Sleep
 
     /// <summary>
     /// The delay finishes off the main thread's frame timing and ignores Time.timeScale, and Stop
-    /// does not cancel it: a pending wait still writes NextCase afterwards.
+    /// does not cancel it: a pending wait still writes NextCase afterwards. A wait overtaken by a
+    /// later Load writes nothing.
     /// </summary>
     private async void TheWaiting(float Seconds)
     {
+        int load = ++_loads;
         await Task.Delay(TimeSpan.FromSeconds(Seconds));
-        this.CurrentCase = this.NextCase;
+        if (load == _loads) this.CurrentCase = this.NextCase;
     }
 
     public Sleep(ref Integer entero){

@@ -46,11 +46,16 @@ public class Sonido : MonoBehaviour
     }
 
     /// <summary>
-    /// Each Awake overwrites Instance, so the most recently awakened Sonido is the one callers
-    /// reach.
+    /// The first Sonido stays the one callers reach; a copy awakened later, when its scene loads
+    /// again, removes itself.
     /// </summary>
     private void Awake()
     {
+        if (Instance != null && Instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         Instance = this;
 
         // Keeps the player and its child music source alive across scene loads so music isn't cut

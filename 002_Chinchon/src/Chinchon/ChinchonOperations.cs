@@ -323,9 +323,9 @@ namespace Chinchon
             GetMatchesByNumber(CardsList, GoalMatchesNumbersList);
             GetMatchesByStraightFlush(CardsList, ref GoalChinchon, ref GoalMatchesStraightFlushesList);
 
-            // Only a run of five or more cards is stored in GoalChinchon, so this is true only for
-            // such runs covering the whole list.
-            if (GoalChinchon.Count == CardsList.Count)
+            // True when one set by number or one run, of any length, covers the whole list.
+            if (GoalChinchon.Count == CardsList.Count || GoalMatchesNumbersList.Any(match => match.Count == CardsList.Count)
+                || GoalMatchesStraightFlushesList.Any(match => match.Count == CardsList.Count))
             {
                 return true;
 
@@ -401,7 +401,7 @@ namespace Chinchon
                 for (int j = i + 1; j < AllMatches.Count; j++)
                 {
                     var list2 = AllMatches[j];
-                    if (list1.Count >= 2)
+                    if (list2.Count >= 3)
                     {
                         if (list2.Where(card => list1.Contains(card) == true).Any()) continue;
 

@@ -173,7 +173,9 @@ namespace Chinchon.IA
             }
 
 
-            // Ends with all seven cards melded, as the easy opponent does.
+            // Decided afresh on each count, so a hand weighed with an untaken discard does not end
+            // the turn. Ends with all seven cards melded, as the easy opponent does.
+            _endGame = false;
             if (handSize == 7 &&
                 ((showedHands.Count >= 3 && hiddenHands.Count >= 3) || showedHands.Count > 6 ||
                  hiddenHands.Count > 6))

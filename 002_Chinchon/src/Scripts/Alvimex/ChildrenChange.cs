@@ -20,8 +20,12 @@ namespace Scripts.Alvimex
             _currentChildCount = transform.childCount;
 
             _previousChildren = new List<Transform>();
-            // Both lists start as the same empty instance; until the first change
-            // GetNewChildTransform sees equal counts and returns null.
+            for (int i = 0; i < transform.childCount; i++)
+            {
+                _previousChildren.Add(transform.GetChild(i));
+            }
+            // Both lists start as the same instance holding the children present at Awake; until
+            // the first change GetNewChildTransform sees equal counts and returns null.
             _currentChildren = _previousChildren;
         }
 
