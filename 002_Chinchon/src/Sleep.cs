@@ -16,9 +16,9 @@ public class Sleep
 
     private float SecondsIncrement;
 
-    private Integer acceso;
+    private Integer acceso; //variable para acceder desde MonoBehaviour al case en el que se ha parado el programa
 
-    private int _loads; // counts Load calls, so only the latest wait moves to its case //variable para acceder desde MonoBehaviour al case en el que se ha parado el programa
+    private int _loads; // counts Load calls, so only the latest wait moves to its case
 
     public Sleep()
     {
