@@ -91,13 +91,13 @@ namespace Chinchon
                     break;
                 case 3:
                     // Example: started at 100 s, now 112.4 s gives 30 - 12.4 = 17.6, shown as 17.
-                    float TempTime = this._countdown + this._maxTime - Time.time;
+                    float RemainingTime = this._countdown + this._maxTime - Time.time;
                     this._continueButton.transform.GetChild(0)
                         .GetComponent<TextMeshProUGUI>()
-                        .SetLocalizedText("Continue", "{localeKey} (" + ((int)TempTime)+")");
+                        .SetLocalizedText("Continue", "{localeKey} (" + ((int)RemainingTime)+")");
 
                     // The round ends when the player presses Continue or when the time runs out.
-                    if (this.Continue || TempTime < 0)
+                    if (this.Continue || RemainingTime < 0)
                     {
                         this._sleep.Load(4, 0);
                     }

@@ -39,7 +39,7 @@ namespace Chinchon
         public void StartGame()
         {
             var PlayersNames = ScriptableObjects.MatchConfiguration.GetInstance().GetPlayersNames();
-            List<int> TempScores = new List<int>();
+            List<int> PlayerNumbers = new List<int>();
             var EndPanelScoresGrid = EndPanel.transform.GetChild(1);
             // -1 marks that no one has closed or won yet. The END_GAME checks rely on these being
             // negative at the start of a round.
@@ -49,8 +49,8 @@ namespace Chinchon
                 PlayersLabels[i].text = PlayersNames[i];
                 EndPanelScoresGrid.GetChild(i+1).gameObject.SetActive(true);
                 EndPanelScoresGrid.GetChild(i+1).GetChild(0).GetComponent<TextMeshProUGUI>().text = PlayersNames[i];
-                // The initial scores passed on are the player indices 0..n-1, one entry per label.
-                TempScores.Add(i);
+                // One player number per label, 0..n-1.
+                PlayerNumbers.Add(i);
             }
             CalculationPanel1 = CalculationPanels.GetChild(0);
             CalculationPanel2 = CalculationPanels.GetChild(1);
@@ -60,7 +60,7 @@ namespace Chinchon
             // The states must exist before ChangeState looks one up. InitializateStates adds keys,
             // so calling StartGame twice on the same object would throw on the duplicate keys.
             InitializateStates();
-            ChinchonOperations.ReSetOperations(MainPanel, this, TempScores);
+            ChinchonOperations.ReSetOperations(MainPanel, this, PlayerNumbers);
             _animations = GetComponent<Animations>();
             ChangeState(ChinchonStatesEnum.START_GAME);
             _currentState.Initialization(NewDeck, PhysicalsContainers, _animations, this, ScreenBlocker);
@@ -144,7 +144,7 @@ namespace Chinchon
                     var Child = NewDeck.HandsUIContainers[1].transform.GetChild(i);
                     // This shows the CPU's cards face up by loading each sprite by card name from
                     // the configured deck folder.
-                    Child.GetComponent<Image>().sprite = Resources.Load<Sprite>("Barajas/" + ScriptableObjects.MatchConfiguration.GetInstance().DeckName + "/"+ Child.GetComponent<Cartas_Esp>().nombre) as Sprite;
+                    Child.GetComponent<Image>().sprite = Resources.Load<Sprite>("Barajas/" + ScriptableObjects.MatchConfiguration.GetInstance().DeckName + "/"+ Child.GetComponent<Cartas_Esp>().nombre);
                 }
             }
             else if (NewState == ChinchonStatesEnum.CALCULATION)
@@ -156,15 +156,15 @@ namespace Chinchon
                 // Calculation panels are indexed by the closing player, so a closer of -1 here
                 // would fail.
                 Transform CurrentCalculationPanel = CalculationPanels.GetChild(_closingPlayer);
-                Transform PlayerHandContainer = CurrentCalculationPanel.GetChild(0).GetChild(0).GetChild(0), 
-                    Player2HandContainer = CurrentCalculationPanel.GetChild(1).GetChild(0).GetChild(0);
+                Transform MatchsContainer1 = CurrentCalculationPanel.GetChild(0).GetChild(0).GetChild(0), 
+                    MatchsContainer2 = CurrentCalculationPanel.GetChild(1).GetChild(0).GetChild(0);
                 GameObject PlayerHand = NewDeck.HandsUIContainers[_closingPlayer];
                 if(PlayerHand.transform.childCount == 0)
                 {
                     // An empty hand here means every card went into the two meld containers. Seven
                     // cards in one container counts as a chinchon; any other split of an emptied
                     // hand counts as the less-than-ten close.
-                    if(PlayerHandContainer.childCount == 7 || Player2HandContainer.childCount == 7)
+                    if(MatchsContainer1.childCount == 7 || MatchsContainer2.childCount == 7)
                     {
                         _chinchonWinner = _closingPlayer;
                     }
@@ -540,8 +540,7 @@ namespace Chinchon
                 Image ColorComponent = obj.GetComponent<Image>();
                 // Backgrounds are dimmed to alpha 0.4 while keeping their RGB. ShowCurrentPlayer
                 // then restores full alpha for whoever is acting.
-                var TempColor = new Color(ColorComponent.color.r, ColorComponent.color.g, ColorComponent.color.b, 0.4f);
-                ColorComponent.color = TempColor;
+                ColorComponent.color = new Color(ColorComponent.color.r, ColorComponent.color.g, ColorComponent.color.b, 0.4f);
             }
         }
 
@@ -553,20 +552,17 @@ namespace Chinchon
             if (this._currentState == this._statesTable[ChinchonStatesEnum.PLAYER_DRAW])
             {
                 Image ColorComponent = PlayersBGs[0].GetComponent<Image>();
-                var TempColor = new Color(ColorComponent.color.r, ColorComponent.color.g, ColorComponent.color.b, 1f);
-                ColorComponent.color = TempColor;
+                ColorComponent.color = new Color(ColorComponent.color.r, ColorComponent.color.g, ColorComponent.color.b, 1f);
             }
             else if (this._currentState == this._statesTable[ChinchonStatesEnum.PLAYER_DISCARD])
             {
                 Image ColorComponent = PlayersBGs[0].GetComponent<Image>();
-                var TempColor = new Color(ColorComponent.color.r, ColorComponent.color.g, ColorComponent.color.b, 1f);
-                ColorComponent.color = TempColor;
+                ColorComponent.color = new Color(ColorComponent.color.r, ColorComponent.color.g, ColorComponent.color.b, 1f);
             }
             else if (this._currentState == this._statesTable[ChinchonStatesEnum.CPU])
             {
                 Image ColorComponent = PlayersBGs[1].GetComponent<Image>();
-                var TempColor = new Color(ColorComponent.color.r, ColorComponent.color.g, ColorComponent.color.b, 1f);
-                ColorComponent.color = TempColor;
+                ColorComponent.color = new Color(ColorComponent.color.r, ColorComponent.color.g, ColorComponent.color.b, 1f);
             }
         }
 

@@ -60,16 +60,16 @@ namespace Chinchon
 
         public static IList<Cartas_Esp> GetDroppableCards(IList<Cartas_Esp> _cardsInHand)
         {
-            var DroppableCards = new List<Cartas_Esp>();
+            var GoalChinchon = new List<Cartas_Esp>();
             var MatchesByNumber = new List<List<Cartas_Esp>>();
             var MatchesByStraightFlush = new List<List<Cartas_Esp>>();
             var NumberOfCardsInDeck = MatchConfiguration.GetInstance().NumCardsInDeck;
 
 
             GetMatchesByNumber(_cardsInHand, MatchesByNumber);
-            GetMatchesByStraightFlush(_cardsInHand, ref DroppableCards, ref MatchesByStraightFlush);
+            GetMatchesByStraightFlush(_cardsInHand, ref GoalChinchon, ref MatchesByStraightFlush);
 
-            return CalculateHand(_cardsInHand, DroppableCards, MatchesByNumber, MatchesByStraightFlush, NumberOfCardsInDeck);
+            return CalculateHand(_cardsInHand, GoalChinchon, MatchesByNumber, MatchesByStraightFlush, NumberOfCardsInDeck);
         }
         
         
@@ -256,7 +256,7 @@ namespace Chinchon
                     if (ListOfAllMatches[j].Where(card => ListOfAllMatches[i].Contains(card) == true).Any())
                         continue;
 
-                    List<Cartas_Esp> Process2 = new List<Cartas_Esp>();
+                    List<Cartas_Esp> CombinedMatch = new List<Cartas_Esp>();
                     if (ListOfAllMatches[i].Count >= 3 && ListOfAllMatches[j].Count >=3 )
                     {
                         // When both melds have more than three cards, only the first three of the
@@ -264,15 +264,14 @@ namespace Chinchon
                         // than eight.
                         if (ListOfAllMatches[i].Count > 3 && ListOfAllMatches[j].Count > 3)
                         {
-                            var aux = ListOfAllMatches[j].Take(3);
-                            Process2 = ListOfAllMatches[i].Concat(aux).ToList();
+                            CombinedMatch = ListOfAllMatches[i].Concat(ListOfAllMatches[j].Take(3)).ToList();
                         }
                         else
                         {
-                            Process2 = ListOfAllMatches[i].Concat(ListOfAllMatches[j]).ToList();
+                            CombinedMatch = ListOfAllMatches[i].Concat(ListOfAllMatches[j]).ToList();
                         }
 
-                        CalculatedMatches.Add(Process2);
+                        CalculatedMatches.Add(CombinedMatch);
                     }
                 }
             }
@@ -394,33 +393,33 @@ namespace Chinchon
 
             for (int i = 0; i < AllMatches.Count; i++)
             {
-                var list1 = AllMatches[i];
+                var firstMatch = AllMatches[i];
 
-                if (list1.Count < 3) continue;
+                if (firstMatch.Count < 3) continue;
 
                 for (int j = i + 1; j < AllMatches.Count; j++)
                 {
-                    var list2 = AllMatches[j];
-                    if (list2.Count >= 3)
+                    var secondMatch = AllMatches[j];
+                    if (secondMatch.Count >= 3)
                     {
-                        if (list2.Where(card => list1.Contains(card) == true).Any()) continue;
+                        if (secondMatch.Where(card => firstMatch.Contains(card) == true).Any()) continue;
 
                         // As in CalculateHand, two melds longer than three are capped so the
                         // second adds only three cards.
-                        if (list1.Count > 3 && list2.Count > 3)
+                        if (firstMatch.Count > 3 && secondMatch.Count > 3)
                         {
-                            list2 = list2.Take(3).ToList();
+                            secondMatch = secondMatch.Take(3).ToList();
                         }
-                        var Process2 = list1.Concat(list2).ToList();
+                        var CombinedMatch = firstMatch.Concat(secondMatch).ToList();
 
-                        CalculatedMatches.Add(Process2);
+                        CalculatedMatches.Add(CombinedMatch);
 
                         //chequeo cual de las 2 combinaciones elejidas tiene ms cards para poder distinguir en el caso de flus
-                        if (Length < Process2.Count)
+                        if (Length < CombinedMatch.Count)
                         {
-                            Length = Process2.Count;
-                            Match1 = list1;
-                            Match2 = list2;
+                            Length = CombinedMatch.Count;
+                            Match1 = firstMatch;
+                            Match2 = secondMatch;
                         }
                     }
                 }

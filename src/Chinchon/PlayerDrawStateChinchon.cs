@@ -30,7 +30,7 @@ namespace Chinchon
                     // below limits a touch to its first frame.
                     if (Input.GetMouseButtonDown(0))
                     {
-                        // The human is always seat 0 here, so the piece number is not used.
+                        // The human is always seat 0 here, so _playerNumber is not used.
                         int playerId = 0;
                         Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
                         if (Physics.Raycast(ray, out RaycastHit hit,

@@ -150,8 +150,7 @@ namespace Chinchon.IA
                         continue;
                     }
 
-                    var any = secondMatch.Where(card => firstMatch.Contains(card));
-                    if (any.Any())
+                    if (secondMatch.Where(card => firstMatch.Contains(card)).Any())
                     {
                         continue;
                     }
