@@ -44,8 +44,8 @@ namespace ChinchonTutorial
                     // The last child of container 1 is the top discard, which the IA weighs
                     // against drawing blind.
                     var contentTrans = PhysicalsContainers[1].transform;
-                    var element = contentTrans.GetChild(contentTrans.childCount - 1);
-                    _drawnFromMainDeck = _cpuIA.DrawFromMainDeck(element.GetComponent<Cartas_Esp>());
+                    var topDiscard = contentTrans.GetChild(contentTrans.childCount - 1);
+                    _drawnFromMainDeck = _cpuIA.DrawFromMainDeck(topDiscard.GetComponent<Cartas_Esp>());
                     
                     if (_drawnFromMainDeck)
                     {

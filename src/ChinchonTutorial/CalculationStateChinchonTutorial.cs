@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using UnityEngine;
-using UnityLocalizationExtension = Scripts.Utils.UnityLocalizationExtension;
+using Scripts.Utils;
 using MatchConfiguration = ScriptableObjects.MatchConfiguration;
 
 namespace ChinchonTutorial
@@ -110,11 +110,11 @@ namespace ChinchonTutorial
 
                 case 3:
                     // Remaining seconds, e.g. started at 100.0, now 112.4 gives 17.6, shown as 17.
-                    var sub = _countdown + _maxTime - Time.time;
-                    UnityLocalizationExtension.SetLocalizedText(_continueButton.transform.GetChild(0).GetComponent<TMPro.TextMeshProUGUI>(), "Continue", "{localeKey} (" + ((int) sub).ToString() + ")");
+                    var remainingSeconds = _countdown + _maxTime - Time.time;
+                    _continueButton.transform.GetChild(0).GetComponent<TMPro.TextMeshProUGUI>().SetLocalizedText("Continue", "{localeKey} (" + ((int) remainingSeconds).ToString() + ")");
 
                     // Either a press, which sets Continue, or the timeout ends the state.
-                    if (Continue || sub < 0)
+                    if (Continue || remainingSeconds < 0)
                     {
                         _sleep.Load(4, 0);
                     }

@@ -11,7 +11,6 @@ using ScriptableObjects;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Random = System.Random;
 
 namespace ChinchonTutorial
 {
@@ -50,7 +49,7 @@ namespace ChinchonTutorial
 
         private ChinchonStateMachine _currentState;
 
-        //Tuotiral vars
+        //Tutorial vars
         
         [Header("Tutorial Vars")]
         public GameObject TutorialPanel;
@@ -69,19 +68,19 @@ namespace ChinchonTutorial
         public void StartGame()
         {
             IList<string> players = MatchConfiguration.GetInstance().GetPlayersNames();
-            List<int> scores = new List<int>();
+            List<int> playerIndices = new List<int>();
             // End panel child 1 is the score table; row 0 is taken as a header, so player i uses
             // row i + 1.
-            Transform transform = EndPanel.transform.GetChild(1);
+            Transform scoreTable = EndPanel.transform.GetChild(1);
             _closingPlayer = _chinchonWinner = _less10Winner = -1;
             for (int i = 0; i < PlayersLabels.Count; i++)
             {
                 PlayersLabels[i].text = players[i];
-                transform.GetChild(i + 1).gameObject.SetActive(true);
-                transform.GetChild(i + 1).GetChild(0).GetComponent<TextMeshProUGUI>().text = players[i];
+                scoreTable.GetChild(i + 1).gameObject.SetActive(true);
+                scoreTable.GetChild(i + 1).GetChild(0).GetComponent<TextMeshProUGUI>().text = players[i];
                 // The list holds player indices 0..n-1, not points; it only sizes the per-player
                 // data in ChinchonOperations.
-                scores.Add(i);
+                playerIndices.Add(i);
             }
 
             CalculationPanel1 = CalculationPanels.GetChild(0);
@@ -92,7 +91,7 @@ namespace ChinchonTutorial
             // Must run before ChangeState, which indexes the table; calling StartGame twice would
             // throw on the duplicate keys.
             InitializateStates();
-            ChinchonOperations.ReSetOperations(MainPanel, this, scores);
+            ChinchonOperations.ReSetOperations(MainPanel, this, playerIndices);
             _animations = GetComponent<Animations>();
             ChangeState(ChinchonStatesEnum.START_GAME);
             // Initialization is called only on the start state here, before its OnEnter.
@@ -197,15 +196,7 @@ namespace ChinchonTutorial
                 for (int i = 0; i < NewDeck.HandsUIContainers[1].transform.childCount; ++i)
                 {
                     var child = NewDeck.HandsUIContainers[1].transform.GetChild(i);
-                    child.GetComponent<Image>().sprite = Resources.Load<Sprite>("Barajas/" +
-                                                                                                    MatchConfiguration
-                                                                                                        .GetInstance()
-                                                                                                        .DeckName +
-                                                                                                    "/" +
-                                                                                                    child
-                                                                                                        .GetComponent<
-                                                                                                            Cartas_Esp>()
-                                                                                                        .nombre);
+                    child.GetComponent<Image>().sprite = Resources.Load<Sprite>("Barajas/" + MatchConfiguration.GetInstance().DeckName + "/" + child.GetComponent<Cartas_Esp>().nombre);
                 }
             }
             else if (NewState == ChinchonStatesEnum.CALCULATION)
@@ -354,7 +345,7 @@ namespace ChinchonTutorial
             if (IsPlayerClosing())
             {
                 //Grey colour for deactivation
-                var blackColour = new Color(0.5f, 0.5f, 0.5f);
+                var greyColour = new Color(0.5f, 0.5f, 0.5f);
                 IList<Cartas_Esp> droppableCards = ChinchonOperations.GetDroppableCards(GetPlayerUIHand(playerNum));
                 //We sweep the cards and set them as such based on the droping check
                 for (var i = 0; i < containerTransform.childCount; ++i)
@@ -363,7 +354,7 @@ namespace ChinchonTutorial
                     if (!droppableCards.Contains(child.GetComponent<Cartas_Esp>()))
                     {
                         child.GetComponent<Image>().raycastTarget = false;
-                        child.GetComponent<Image>().color = blackColour;
+                        child.GetComponent<Image>().color = greyColour;
                     }
                 }
             }
@@ -463,34 +454,34 @@ namespace ChinchonTutorial
                 ContinueButton.GetComponent<Button>().interactable = true;
                 var cpuMatchContainer1 = CalculationPanel2.GetChild(0).GetChild(0).GetChild(0);
                 var cpuMatchContainer2 = CalculationPanel2.GetChild(1).GetChild(0).GetChild(0);
-                bool newFullCheck1 = ChinchonOperations.IsHandFullMatched(cpuMatchContainer1);
-                bool newFullCheck2 = ChinchonOperations.IsHandFullMatched(cpuMatchContainer2);
-                Transform newPlayerContainer = NewDeck.HandsUIContainers[1].transform;
+                bool cpuFullCheck1 = ChinchonOperations.IsHandFullMatched(cpuMatchContainer1);
+                bool cpuFullCheck2 = ChinchonOperations.IsHandFullMatched(cpuMatchContainer2);
+                Transform cpuContainerTransform = NewDeck.HandsUIContainers[1].transform;
                 //If any container is not full matched or any card is moved around a container to any another one
                 //We move back a card to its original container
                 if (!fullCheckP1)
                 {
                     Transform newChild = playerMatchContainer1.GetComponent<ChildrenChange>().GetNewChildTransform();
                     SendCardBackToOriginalContainer(playerContainerTransform,
-                        newPlayerContainer, newChild);
+                        cpuContainerTransform, newChild);
                 }
                 else if (!fullCheckP2)
                 {
                     Transform newChild = playerMatchContainer2.GetComponent<ChildrenChange>().GetNewChildTransform();
                     SendCardBackToOriginalContainer(playerContainerTransform,
-                        newPlayerContainer, newChild);
+                        cpuContainerTransform, newChild);
                 }
-                else if (!newFullCheck1)
+                else if (!cpuFullCheck1)
                 {
                     Transform newChild = cpuMatchContainer1.GetComponent<ChildrenChange>().GetNewChildTransform();
                     SendCardBackToOriginalContainer(playerContainerTransform,
-                        newPlayerContainer, newChild);
+                        cpuContainerTransform, newChild);
                 }
-                else if (!newFullCheck2)
+                else if (!cpuFullCheck2)
                 {
                     Transform newChild = cpuMatchContainer2.GetComponent<ChildrenChange>().GetNewChildTransform();
                     SendCardBackToOriginalContainer(playerContainerTransform,
-                        newPlayerContainer, newChild);
+                        cpuContainerTransform, newChild);
                 }
             }
         }
@@ -551,14 +542,14 @@ namespace ChinchonTutorial
                 //Now we put the contents of the cpu's player containers needed for the second stage
                 var playerOpponent = 1;
                 //Move the colliding player hand where it has to be in the current panel
-                var playerMatchContainer1Container = CalculationPanel2.transform.GetChild(0).GetChild(0).GetChild(0);
-                IList<Cartas_Esp> matchAux1 = ChinchonOperations.PlayersMatchs1[playerOpponent];
+                var cpuMatchContainer1 = CalculationPanel2.transform.GetChild(0).GetChild(0).GetChild(0);
+                IList<Cartas_Esp> opponentMatch1 = ChinchonOperations.PlayersMatchs1[playerOpponent];
                 var playerOpponentContainerTransform = NewDeck.HandsUIContainers[playerOpponent].transform;
-                ChangeParentOnSelectedCards(playerMatchContainer1Container, matchAux1,
+                ChangeParentOnSelectedCards(cpuMatchContainer1, opponentMatch1,
                     playerOpponentContainerTransform);
-                var playerMatchContainer2Container = CalculationPanel2.transform.GetChild(1).GetChild(0).GetChild(0);
-                IList<Cartas_Esp> matchAux2 = ChinchonOperations.PlayersMatchs2[playerOpponent];
-                ChangeParentOnSelectedCards(playerMatchContainer2Container, matchAux2,
+                var cpuMatchContainer2 = CalculationPanel2.transform.GetChild(1).GetChild(0).GetChild(0);
+                IList<Cartas_Esp> opponentMatch2 = ChinchonOperations.PlayersMatchs2[playerOpponent];
+                ChangeParentOnSelectedCards(cpuMatchContainer2, opponentMatch2,
                     playerOpponentContainerTransform);
                 Animations.ScaleUIElement(CalculationPanel2.gameObject, 0.5f, 0.75f);
                 Animations.MoveUIElementToAnotherPosition(CalculationPanel2.gameObject,
@@ -658,9 +649,8 @@ namespace ChinchonTutorial
         {
             foreach (var item in PlayersBGs)
             {
-                var Bimage = item.GetComponent<Image>();
-                var newColour = new Color(Bimage.color.r, Bimage.color.g, Bimage.color.b, 0.4f);
-                Bimage.color = newColour;
+                var backgroundImage = item.GetComponent<Image>();
+                backgroundImage.color = new Color(backgroundImage.color.r, backgroundImage.color.g, backgroundImage.color.b, 0.4f);
             }
         }
 
@@ -674,15 +664,13 @@ namespace ChinchonTutorial
             if (_currentState == _statesTable[ChinchonStatesEnum.PLAYER_DRAW] ||
                 _currentState == _statesTable[ChinchonStatesEnum.PLAYER_DISCARD])
             {
-                var Bimage = PlayersBGs[0].GetComponent<Image>();
-                var newColour = new Color(Bimage.color.r, Bimage.color.g, Bimage.color.b, 1f);
-                Bimage.color = newColour;
+                var backgroundImage = PlayersBGs[0].GetComponent<Image>();
+                backgroundImage.color = new Color(backgroundImage.color.r, backgroundImage.color.g, backgroundImage.color.b, 1f);
             }
             else if (_currentState == _statesTable[ChinchonStatesEnum.CPU])
             {
-                var Bimage = PlayersBGs[1].GetComponent<Image>();
-                var newColour = new Color(Bimage.color.r, Bimage.color.g, Bimage.color.b, 1f);
-                Bimage.color = newColour;
+                var backgroundImage = PlayersBGs[1].GetComponent<Image>();
+                backgroundImage.color = new Color(backgroundImage.color.r, backgroundImage.color.g, backgroundImage.color.b, 1f);
             }
         }
 

@@ -86,9 +86,9 @@ namespace ChinchonTutorial
         public override void OnExit()
         {
             // Read before the toggle is hidden, since the closing choice decides the next state.
-            bool Resp = this.IsPlayerClosing();
+            bool isClosing = this.IsPlayerClosing();
             PlayerCloseToggle.gameObject.SetActive(false);
-            if (!Resp)
+            if (!isClosing)
                 this.OnExitCommonCode(ChinchonStatesEnum.CPU);
             else
                 this.OnExitCommonCode(ChinchonStatesEnum.CLOSE_GAME);

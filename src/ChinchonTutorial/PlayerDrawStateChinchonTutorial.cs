@@ -49,21 +49,21 @@ namespace ChinchonTutorial
                                     if (Input.touchCount == 0 || (Input.touchCount > 0
                                         && Input.GetTouch(0).phase== TouchPhase.Began))
                                     {
-                                        float Resp = 0f;
+                                        float drawTime = 0f;
                                         // Container 0 is the draw pile; any other deck hit draws
                                         // from the discard pile with the flag false.
                                         if (objectHit.Equals(this.PhysicalsContainers[0]))
                                         {
-                                            Resp = this.MainDeck.DrawACard(objectHit, NumPlayer, true, true, .5f);
+                                            drawTime = this.MainDeck.DrawACard(objectHit, NumPlayer, true, true, .5f);
                                         }
                                         else
                                         {
-                                            Resp = this.MainDeck.DrawACard(objectHit, NumPlayer, false, true, .5f);
+                                            drawTime = this.MainDeck.DrawACard(objectHit, NumPlayer, false, true, .5f);
                                         }
 
                                         // Waits for the draw animation length returned by
                                         // DrawACard before going on.
-                                        this._sleep.Load(2, Resp);
+                                        this._sleep.Load(2, drawTime);
                                     }
 
                                 }

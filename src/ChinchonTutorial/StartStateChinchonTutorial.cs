@@ -50,7 +50,7 @@ namespace ChinchonTutorial
                 case 1:
                     Animations.DeckShuffleAnimation(PhysicalsContainers[0].transform, -1, 0);                   
                     // Wait equals one fall per card plus half a second; for example, with 40 cards
-                    // and a fall time of 0.05 that is 2.5 seconds.
+                    // and a fall time of 0.03 that is 1.7 seconds.
                     _sleep.Load(2, Animations.CARD_TIME_BETWEEN_FALLS * _currentCardsInDeck + 0.5f);
                     break;
 
