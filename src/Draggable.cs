@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using Chinchon;
 using Scripts.Alvimex;
 using UnityEngine;
@@ -134,8 +133,6 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
         // dropped.
         if (raycastResults.Count > 0)
         {
-            pointerData.position = Input.mousePosition;
-
             for (var i = 0; i < raycastResults.Count; i++)
             {
                 if (raycastResults[i].gameObject != null)
@@ -180,7 +177,7 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 		    if (transform.parent.tag.Equals("Muestra"))
 		    {
 			    transform.SetParent(_initialParent);
-			    var bsjj1 = Brisca1J.Get_Instancia();
+			    var brisca = Brisca1J.Get_Instancia();
 
 			    var cartas_muestra = new List<GameObject>();
 			    for (var i = 0; i < transform.parent.childCount; i++)
@@ -188,20 +185,20 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 				    cartas_muestra.Add(transform.parent.GetChild(i).gameObject);
 			    }
 
-			    var resultado = bsjj1.comprobarMuestra(cartas_muestra);
+			    var resultado = brisca.comprobarMuestra(cartas_muestra);
 
 			    // The trump swap starts only when the check returns the last child index.
 			    if (resultado == transform.parent.childCount - 1)
 			    {
-				    var num = GetComponent<Cartas_Esp>().nombre;
+				    var nomCarta = GetComponent<Cartas_Esp>().nombre;
 				    for (var i = 0; i < transform.parent.childCount; i++)
-					    if (transform.parent.GetChild(i).GetComponent<Cartas_Esp>().nombre == num)
+					    if (transform.parent.GetChild(i).GetComponent<Cartas_Esp>().nombre == nomCarta)
 					    {
 						    nCarta = i;
 						    break;
 					    }
 
-				    bsjj1.Iniciar_Cambiar_Muestra_Jugador1(nCarta);
+				    brisca.Iniciar_Cambiar_Muestra_Jugador1(nCarta);
 			    }
 		    }
 		    else if (transform.parent != _initialParent)
@@ -210,7 +207,7 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 		    }
 		    else
 		    {
-			    transform.transform.SetParent(_initialParent);
+			    transform.SetParent(_initialParent);
 		    }
 
 		    transform.localScale = _initialScale;
@@ -239,7 +236,6 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 	    cartas.RemoveAt(CardNumberPosition);
 	    Destroy(gameObject);
 
-	    CardNumberPosition = -2;
 	    // The next turn is resolution when the trick is complete, otherwise the second player.
 	    if (Brisca1J.Ir_a_resolucion())
 		    Brisca1J.Set_Turno(Turno.Resolucion);
@@ -254,7 +250,7 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 	    if (transform.parent.tag.Equals("Muestra"))
 	    {
 		    transform.SetParent(_initialParent);
-		    var bsjj1 = BriscaTutorial.BriscaTutorial.Get_Instancia();
+		    var tutorial = BriscaTutorial.BriscaTutorial.Get_Instancia();
 
 		    var cartas_muestra = new List<GameObject>();
 		    for (var i = 0; i < transform.parent.childCount; i++)
@@ -262,7 +258,7 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 			    cartas_muestra.Add(transform.parent.GetChild(i).gameObject);
 		    }
 
-		    var resultado = bsjj1.comprobarMuestra(cartas_muestra);
+		    var resultado = tutorial.comprobarMuestra(cartas_muestra);
 
 		    if (resultado == transform.parent.childCount - 1)
 		    {
@@ -274,7 +270,7 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 					    break;
 				    }
 
-			    bsjj1.Iniciar_Cambiar_Muestra_Jugador1(nCarta);
+			    tutorial.Iniciar_Cambiar_Muestra_Jugador1(nCarta);
 		    }
 	    }
 	    else if (transform.parent != _initialParent)
@@ -283,7 +279,7 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 	    }
 	    else
 	    {
-		    transform.transform.SetParent(_initialParent);
+		    transform.SetParent(_initialParent);
 	    }
 
 	    transform.localScale = _initialScale;
@@ -309,7 +305,6 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 	    cartas.RemoveAt(CardNumberPosition);
 	    Destroy(gameObject);
 
-	    CardNumberPosition = -2;
 	    if (BriscaTutorial.BriscaTutorial.Ir_a_resolucion())
 		    BriscaTutorial.BriscaTutorial.Set_Turno(Turno.Resolucion);
 	    else
@@ -330,10 +325,6 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
         else
         {
             List<GameObject> goList = DetectUICardList();
-
-            System.Func<GameObject, bool> onContainer = (go) => (go.tag.Equals("Container") || go.tag.Equals("ParentContainer")) && go.transform != _initialParent;
-
-            IEnumerable<GameObject> candidates = goList.Where(onContainer);
 
             // Returns when the card is no longer on the drag panel, otherwise the hand reinsertion
             // below runs; the loop body only runs when the raycast found something.

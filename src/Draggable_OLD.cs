@@ -98,10 +98,10 @@ public class Draggable_OLD : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
         if (transform.parent.tag.Equals("Muestra"))
         {
             transform.SetParent(padreInicial);
-            Brisca1J bsjj1 = Brisca1J.Get_Instancia();
+            Brisca1J brisca = Brisca1J.Get_Instancia();
 
             // The trump swap runs for any non-negative result.
-            int resultado = bsjj1.comprobarMuestra(bsjj1.cartasJ1);
+            int resultado = brisca.comprobarMuestra(brisca.cartasJ1);
 
             if (resultado >= 0)
             {
@@ -113,7 +113,7 @@ public class Draggable_OLD : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
                         break;
                     }
 
-                bsjj1.Iniciar_Cambiar_Muestra_Jugador1(nCarta);
+                brisca.Iniciar_Cambiar_Muestra_Jugador1(nCarta);
             }
         }
         else if (transform.parent != padreInicial)

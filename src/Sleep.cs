@@ -8,7 +8,7 @@ public class Sleep
     /// NUMBER_OF_WAITING_CASE (-123) marks "still waiting"; a caller polls GetCurrentCase until it
     /// changes.
     /// </summary>
-    private int NextCase = -123;
+    private int NextCase = NUMBER_OF_WAITING_CASE;
     private const int NUMBER_OF_WAITING_CASE = -123;
     private int CurrentCase = 0;
 
@@ -31,8 +31,7 @@ public class Sleep
 
     public int GetCurrentCase()
     {
-        int returned = this.CurrentCase;
-        return returned;
+        return this.CurrentCase;
     }
 
     public void Load(int nextCase, float seconds)
@@ -58,10 +57,10 @@ public class Sleep
         acceso = entero;
     }
 
-    public static void descansar(float num)
+    public static void descansar(float segundos)
     {
         // Blocks the calling thread; on the main thread the whole game freezes for that time.
-        System.Threading.Thread.Sleep((int)(num * 1000));
+        System.Threading.Thread.Sleep((int)(segundos * 1000));
     }
 
 

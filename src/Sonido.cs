@@ -100,27 +100,25 @@ public class Sonido : MonoBehaviour
                 as_audios.PlayOneShot(ac_audios[(int)SONIDO_NOMBRE.JUGARCARTA]);
                 break;
             case SONIDO_NOMBRE.MOVEOUTCARDS:
-                // Fixed positions, equal to the enum values; e.g. WIN_SHORT (value 7) plays
-                // position 7.
-                as_audios.PlayOneShot(ac_audios[9]);
+                as_audios.PlayOneShot(ac_audios[(int)SONIDO_NOMBRE.MOVEOUTCARDS]);
                 break;
             case SONIDO_NOMBRE.ACEPTAR:
-                as_audios.PlayOneShot(ac_audios[10]);
+                as_audios.PlayOneShot(ac_audios[(int)SONIDO_NOMBRE.ACEPTAR]);
                 break;
             case SONIDO_NOMBRE.ATRAS:
-                as_audios.PlayOneShot(ac_audios[11]);
+                as_audios.PlayOneShot(ac_audios[(int)SONIDO_NOMBRE.ATRAS]);
                 break;
             case SONIDO_NOMBRE.JUGAR:
-                as_audios.PlayOneShot(ac_audios[12]);
+                as_audios.PlayOneShot(ac_audios[(int)SONIDO_NOMBRE.JUGAR]);
                 break;
             case SONIDO_NOMBRE.SELECCIONADO:
-                as_audios.PlayOneShot(ac_audios[13]);
+                as_audios.PlayOneShot(ac_audios[(int)SONIDO_NOMBRE.SELECCIONADO]);
                 break;
             case SONIDO_NOMBRE.WIN_SHORT:
-                as_audios.PlayOneShot(ac_audios[7]);
+                as_audios.PlayOneShot(ac_audios[(int)SONIDO_NOMBRE.WIN_SHORT]);
                 break;
             case SONIDO_NOMBRE.LOSE_SHORT:
-                as_audios.PlayOneShot(ac_audios[8]);
+                as_audios.PlayOneShot(ac_audios[(int)SONIDO_NOMBRE.LOSE_SHORT]);
                 break;
             case SONIDO_NOMBRE.STOP:
             // Any unlisted value falls through to stopping effects rather than throwing.

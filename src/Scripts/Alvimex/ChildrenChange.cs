@@ -82,11 +82,11 @@ namespace Scripts.Alvimex
             // null when the last change was a removal that kept the same count.
             if (_previousChildren.Count == _currentChildren.Count) return null;
 
-            List<Transform> AuxList = _currentChildren.Where(child => !_previousChildren.Contains(child)).ToList();
+            List<Transform> newChildren = _currentChildren.Where(child => !_previousChildren.Contains(child)).ToList();
 
-            if (AuxList.Count > 0)
+            if (newChildren.Count > 0)
             {
-                return AuxList.First();
+                return newChildren.First();
             }
 
             return null;

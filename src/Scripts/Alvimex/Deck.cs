@@ -17,7 +17,7 @@ namespace Scripts.Alvimex
 
         // TIPOS DE BARAJAS
         string DeckTypePrefab = "Carta_Mano_Esp"; //Para la mano de los jugadores
-        private const int FORTY_EIGHT = 48;
+        private const int FULL_DECK_SIZE = 48;
 
         // Y --------- Variables -------------
         // Suit
@@ -61,7 +61,7 @@ namespace Scripts.Alvimex
             int[] numCardsPerSuit;
             // Below 48 cards the deck drops 8 and 9 from each suit, so 4 suits give 40 cards; 48
             // or more gives 4 x 12 = 48.
-            if (_cardsInDeck < FORTY_EIGHT)
+            if (_cardsInDeck < FULL_DECK_SIZE)
                 numCardsPerSuit = new int[] { 1, 2, 3, 4, 5, 6, 7, 10, 11, 12 };
             else
                 numCardsPerSuit = new int[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12 };
@@ -70,7 +70,7 @@ namespace Scripts.Alvimex
             {
                 for (int n = 0; n < numCardsPerSuit.Length; n++)
                 {
-                    GameObject NewCard = Instantiate(Resources.Load<GameObject>(_currentDeckModel)).gameObject; //Instanciamos una nueva carta
+                    GameObject NewCard = Instantiate(Resources.Load<GameObject>(_currentDeckModel)); //Instanciamos una nueva carta
                     NewCard.GetComponent<Cartas_Esp>().setNumCarta(numCardsPerSuit[n], _decksSuit[s]); //le pasamos el valor a la carta (Nº + Palo)
                     NewCard.name = NewCard.GetComponent<Cartas_Esp>().nombre;
                     NewCard.transform.GetChild(0).GetComponent<Renderer>().material.mainTexture = Resources.Load(_decksFolder + _currentDeckName + "/L") as Texture;
@@ -134,7 +134,6 @@ namespace Scripts.Alvimex
         // Mezcla del chinchón, cuando se devuelven todas las cartas al mazo
         public float ChinchonShuffle(Transform coveredDeck, Transform discardDeck)
         {
-            float latestAnimationTime;
             // The do-while reads a child before checking, so discardDeck must hold at least one
             // card.
             do
@@ -146,8 +145,7 @@ namespace Scripts.Alvimex
                 cardFromDiscardDeck.GetComponent<Animator>().enabled = false;
                 cardFromDiscardDeck.SetParent(coveredDeck);
             } while (discardDeck.childCount > 0);
-            latestAnimationTime = _animations.MoveOutCardsFromDecks(coveredDeck.transform);
-            return latestAnimationTime;
+            return _animations.MoveOutCardsFromDecks(coveredDeck);
         }
 
         // Reparte las posiciones de los jugadores con las tablas de mano
@@ -367,7 +365,7 @@ namespace Scripts.Alvimex
             UIElement.SetParent(DeckContainerTo.transform);
             // The final scale is reset to 1 after reparenting, undoing any scaling done during the
             // move.
-            UIElement.localScale = new Vector3(1,1,1);
+            UIElement.localScale = Vector3.one;
         }
 
         /////////////////////////////
