@@ -313,7 +313,7 @@ public class Brisca1J : MonoBehaviour
                         Sonido.Instance.Play(SONIDO_NOMBRE.JUGARCARTA);
                         Set_Jugada(cartasJ2[i].gameObject);
                         cartasJ2.RemoveAt(i);
-                        Destroy(objetoSeleccionado.gameObject);
+                        Destroy(objetoSeleccionado);
                         objetoSeleccionado = null;
                         // The wait is shorter when this card completes the trick.
                         if (Ir_a_resolucion()) dormir.cargar(2, 0.5f);
@@ -723,19 +723,19 @@ public class Brisca1J : MonoBehaviour
                 // sibling position. The muestra then sits at the bottom of the mazo hierarchy.
                 objetoSeleccionado = mazo.transform.GetChild(2).gameObject;
                 mazo.transform.GetChild(2).parent = mazo_PH;
-                objetoSeleccionado.gameObject.transform.SetParent(mazo.transform);
+                objetoSeleccionado.transform.SetParent(mazo.transform);
                 objetoSeleccionado = null;
 
                 // Moves the card at num_carta_actual to the end of mazoList and shifts the rest
                 // down by one. The last slot then matches the muestra, so the final draw hands it
                 // out. Example: with 6 cards dealt and 40 in the deck, index 6 goes to 39 and
                 // 7..39 shift to 6..38.
-                GameObject ph = mazoList[num_carta_actual].gameObject;
+                GameObject cartaMuestra = mazoList[num_carta_actual];
                 for (int m = num_carta_actual; m < mazoList.Count - 1; m++)
                 {
                     mazoList[m] = mazoList[m + 1];
                 }
-                mazoList[mazoList.Count - 1] = ph.gameObject;
+                mazoList[mazoList.Count - 1] = cartaMuestra;
 
                 muestra.tag = "Muestra";
                 muestra.AddComponent<BoxCollider>();
@@ -766,7 +766,7 @@ public class Brisca1J : MonoBehaviour
             {
                 for (int j = 1; j <= 10; j++)
                 {
-                    GameObject carta = Instantiate(Resources.Load<GameObject>("Modelos/Carta_Esp")).gameObject;
+                    GameObject carta = Instantiate(Resources.Load<GameObject>("Modelos/Carta_Esp"));
                     if (j <= 7)
                         carta.GetComponent<Cartas_Esp>().setNumCarta(j, palos[i]);
                     else
@@ -786,7 +786,7 @@ public class Brisca1J : MonoBehaviour
                 
                 for (int j = 1; j <= 12; j++) //Dejarlo así, no sé si soporte 13 sin que cambie todo.
                 {
-                    GameObject carta = Instantiate(Resources.Load<GameObject>("Modelos/Carta_Esp")).gameObject;
+                    GameObject carta = Instantiate(Resources.Load<GameObject>("Modelos/Carta_Esp"));
                     carta.GetComponent<Cartas_Esp>().setNumCarta(j, palos[i]);
                     carta.name = carta.GetComponent<Cartas_Esp>().nombre;
                     carta.transform.GetChild(0).GetComponent<Renderer>().material.mainTexture = Resources.Load("Barajas/" + _barajaActual + "/L") as Texture;
@@ -1027,7 +1027,7 @@ public class Brisca1J : MonoBehaviour
     /// La función está diseñada de tal manera que permita escoger opciones distintas, ej-> el player1 quiere hacer el cambio.
     /// Por eso el "posMuestra" se define de primeras desde el script "GirarTocante" -> Nueva línea if(..)
     /// </summary>
-    /// <param name="posMuestra"></param>
+    /// <param name="_posMuestra"></param>
     public void cambiarMuestra(int _posMuestra, Transform manoJX_Content, List<GameObject> cartasJx, char num_jug)
     {
         // The hand UI child at _posMuestra is destroyed. This assumes the hand UI children and
@@ -1042,10 +1042,10 @@ public class Brisca1J : MonoBehaviour
         ///Guarda lo necesario para deshacer los cambios
         ///Cambiar lo que ha salido del Mazo por la carta que hay en escena de la mano de cada Jugador
         GameObject ultima_carta_del_Mazo = mazoList[mazoList.Count - 1];
-        GameObject x = cartasJx[_posMuestra].gameObject;
+        GameObject x = cartasJx[_posMuestra];
         // The player's card is looked up in mazoList because hand cards keep their deck
         // GameObject. Its old slot is then swapped with the last slot, which held the muestra.
-        int posicion_de_la_carta = mazoList.IndexOf(x.gameObject);
+        int posicion_de_la_carta = mazoList.IndexOf(x);
 
         ///Mover las muestras a su respectivo contenedor
         muestra.transform.SetParent(mazo_PH);
@@ -1204,9 +1204,7 @@ public class Brisca1J : MonoBehaviour
         if (inteligencia == false)
         {
             // Easy level: a uniform random hand position, with Range's int max excluded.
-            int r = UnityEngine.Random.Range(0, manoJ2_content.childCount);
-
-            return r;
+            return UnityEngine.Random.Range(0, manoJ2_content.childCount);
         }
         else
         {
@@ -1231,7 +1229,7 @@ public class Brisca1J : MonoBehaviour
 
                 if (contador == 1)
                 {
-                    jugada1 = jugada[0].gameObject.GetComponent<Cartas_Esp>(); ;
+                    jugada1 = jugada[0].gameObject.GetComponent<Cartas_Esp>();
                     //Comprobamos si los dos tienen más valor
                     //'Si el mismo palo'||' Si tienen mismo valor->comprobar cual le gana por paloJugada'||'Si tienen mismo valor y palo muestra->comprobar para a ver cual le gana por paloJugada'
                     int[] comprobacion = new int[3];
@@ -1500,35 +1498,35 @@ public class Brisca1J : MonoBehaviour
                         //Lanzar carta más alta de palo que no sea muestra para soltar el triunfo
                         if (ganador == -2)
                         {
-                            List<Cartas_Esp> mac = new List<Cartas_Esp>();
-                            List<Cartas_Esp> userAndAloneCards = new List<Cartas_Esp>();
-                            if (c1.palo == m.palo) mac.Add(c1); else userAndAloneCards.Add(c1);
-                            if (c2.palo == m.palo) mac.Add(c2); else userAndAloneCards.Add(c2);
-                            if (c3.palo == m.palo) mac.Add(c3); else userAndAloneCards.Add(c3);
+                            List<Cartas_Esp> trumps = new List<Cartas_Esp>();
+                            List<Cartas_Esp> nonTrumps = new List<Cartas_Esp>();
+                            if (c1.palo == m.palo) trumps.Add(c1); else nonTrumps.Add(c1);
+                            if (c2.palo == m.palo) trumps.Add(c2); else nonTrumps.Add(c2);
+                            if (c3.palo == m.palo) trumps.Add(c3); else nonTrumps.Add(c3);
 
                             //! Proceso de Automatización
-                            if (mac.Count == 3 || mac.Count == 0)
+                            if (trumps.Count == 3 || trumps.Count == 0)
                             {
                                 ganador = 0;
                                 if (c2.valor <= c1.valor) ganador = 1;
                                 if (c3.valor <= cartasJ2[ganador].gameObject.GetComponent<Cartas_Esp>().valor) ganador = 2;
                             }
-                            else if (mac.Count == 1)
+                            else if (trumps.Count == 1)
                             {
                                 // With one trump, the trump is played only if both non-trumps are
                                 // worth more than 4 points. Otherwise the cheaper non-trump goes.
-                                if (userAndAloneCards[0].puntos > 4 && userAndAloneCards[1].puntos > 4)
+                                if (nonTrumps[0].puntos > 4 && nonTrumps[1].puntos > 4)
                                 {
-                                    Cartas_Esp maceAce = mac[0];
-                                    if (c1 == maceAce) ganador = 0;
-                                    else if (c2 == maceAce) ganador = 1;
+                                    Cartas_Esp trump = trumps[0];
+                                    if (c1 == trump) ganador = 0;
+                                    else if (c2 == trump) ganador = 1;
                                     else ganador = 2;
                                 }
                                 else
                                 {
                                     Cartas_Esp card;
-                                    if (userAndAloneCards[0].puntos <= userAndAloneCards[1].puntos) card = userAndAloneCards[0];
-                                    else card = userAndAloneCards[1];
+                                    if (nonTrumps[0].puntos <= nonTrumps[1].puntos) card = nonTrumps[0];
+                                    else card = nonTrumps[1];
 
                                     if (c1 == card) ganador = 0;
                                     else if (c2 == card) ganador = 1;
@@ -1538,22 +1536,22 @@ public class Brisca1J : MonoBehaviour
                             else
                             {
 
-                                if (userAndAloneCards[0].puntos <= 4)
+                                if (nonTrumps[0].puntos <= 4)
                                 {
-                                    Cartas_Esp userAce = userAndAloneCards[0];
-                                    if (c1 == userAce) ganador = 0;
-                                    else if (c2 == userAce) ganador = 1;
+                                    Cartas_Esp nonTrump = nonTrumps[0];
+                                    if (c1 == nonTrump) ganador = 0;
+                                    else if (c2 == nonTrump) ganador = 1;
                                     else ganador = 2;
                                 }
 
                                 else
                                 {
-                                    Cartas_Esp maceAce;
-                                    if (mac[0].valor < mac[1].valor) maceAce = mac[0];
-                                    else maceAce = mac[1];
+                                    Cartas_Esp trump;
+                                    if (trumps[0].valor < trumps[1].valor) trump = trumps[0];
+                                    else trump = trumps[1];
 
-                                    if (c1 == maceAce) ganador = 0;
-                                    else if (c2 == maceAce) ganador = 1;
+                                    if (c1 == trump) ganador = 0;
+                                    else if (c2 == trump) ganador = 1;
                                     else ganador = 2;
                                 }
                             }
@@ -1575,7 +1573,7 @@ public class Brisca1J : MonoBehaviour
                     // on return.
                     if (manoJ2_content.childCount == 2)
                     {
-                        c1 = cartasJ2[0].gameObject.GetComponent<Cartas_Esp>(); ;
+                        c1 = cartasJ2[0].gameObject.GetComponent<Cartas_Esp>();
                         c2 = cartasJ2[1].gameObject.GetComponent<Cartas_Esp>();
 
                         if (c1.palo == m.palo && c2.palo == m.palo ||
@@ -1593,33 +1591,33 @@ public class Brisca1J : MonoBehaviour
                         return ganador - 1; //Ej: [1 o 2 - 1 == id en la lista[1 o 0]]
                     }
 
-                    List<Cartas_Esp> mac = new List<Cartas_Esp>();
-                    List<Cartas_Esp> userAndAloneCards = new List<Cartas_Esp>();
-                    if (c1.palo == m.palo) mac.Add(c1); else userAndAloneCards.Add(c1);
-                    if (c2.palo == m.palo) mac.Add(c2); else userAndAloneCards.Add(c2);
-                    if (c3.palo == m.palo) mac.Add(c3); else userAndAloneCards.Add(c3);
+                    List<Cartas_Esp> trumps = new List<Cartas_Esp>();
+                    List<Cartas_Esp> nonTrumps = new List<Cartas_Esp>();
+                    if (c1.palo == m.palo) trumps.Add(c1); else nonTrumps.Add(c1);
+                    if (c2.palo == m.palo) trumps.Add(c2); else nonTrumps.Add(c2);
+                    if (c3.palo == m.palo) trumps.Add(c3); else nonTrumps.Add(c3);
 
                     //! Proceso de Automatización
-                    if (mac.Count == 3 || mac.Count == 0)
+                    if (trumps.Count == 3 || trumps.Count == 0)
                     {
                         ganador = 0;
                         if (c2.valor <= c1.valor) ganador = 1;
                         if (c3.valor <= cartasJ2[ganador].gameObject.GetComponent<Cartas_Esp>().valor) ganador = 2;
                     }
-                    else if (mac.Count == 1)
+                    else if (trumps.Count == 1)
                     {
-                        if (userAndAloneCards[0].puntos > 4 && userAndAloneCards[1].puntos > 4)
+                        if (nonTrumps[0].puntos > 4 && nonTrumps[1].puntos > 4)
                         {
-                            Cartas_Esp maceAce = mac[0];
-                            if (c1 == maceAce) ganador = 0;
-                            else if (c2 == maceAce) ganador = 1;
+                            Cartas_Esp trump = trumps[0];
+                            if (c1 == trump) ganador = 0;
+                            else if (c2 == trump) ganador = 1;
                             else ganador = 2;
                         }
                         else
                         {
                             Cartas_Esp card;
-                            if (userAndAloneCards[0].puntos <= userAndAloneCards[1].puntos) card = userAndAloneCards[0];
-                            else card = userAndAloneCards[1];
+                            if (nonTrumps[0].puntos <= nonTrumps[1].puntos) card = nonTrumps[0];
+                            else card = nonTrumps[1];
 
                             if (c1 == card) ganador = 0;
                             else if (c2 == card) ganador = 1;
@@ -1629,22 +1627,22 @@ public class Brisca1J : MonoBehaviour
                     else
                     {
 
-                        if (userAndAloneCards[0].puntos <= 4)
+                        if (nonTrumps[0].puntos <= 4)
                         {
-                            Cartas_Esp userAce = userAndAloneCards[0];
-                            if (c1 == userAce) ganador = 0;
-                            else if (c2 == userAce) ganador = 1;
+                            Cartas_Esp nonTrump = nonTrumps[0];
+                            if (c1 == nonTrump) ganador = 0;
+                            else if (c2 == nonTrump) ganador = 1;
                             else ganador = 2;
                         }
 
                         else
                         {
-                            Cartas_Esp maceAce;
-                            if (mac[0].valor < mac[1].valor) maceAce = mac[0];
-                            else maceAce = mac[1];
+                            Cartas_Esp trump;
+                            if (trumps[0].valor < trumps[1].valor) trump = trumps[0];
+                            else trump = trumps[1];
 
-                            if (c1 == maceAce) ganador = 0;
-                            else if (c2 == maceAce) ganador = 1;
+                            if (c1 == trump) ganador = 0;
+                            else if (c2 == trump) ganador = 1;
                             else ganador = 2;
                         }
                     }
@@ -1675,9 +1673,7 @@ public class Brisca1J : MonoBehaviour
         foreach (GameObject background in PlayersBGs)
         {
             Image bg = background.GetComponent<Image>();
-            var bgColor = bg.color;
-            bgColor = new Color(bgColor.r, bgColor.g, bgColor.b, 0.4f);
-            bg.color = bgColor;
+            bg.color = new Color(bg.color.r, bg.color.g, bg.color.b, 0.4f);
         }
     }
     private void ShowCurrentPlayer()
@@ -1687,16 +1683,12 @@ public class Brisca1J : MonoBehaviour
         if (turno == Turno.JUG1)
         {
             var jug1_PlayerBG = PlayersBGs[0].GetComponent<Image>();
-            var jug1_NewPlayerBGColor = jug1_PlayerBG.color;
-            jug1_NewPlayerBGColor = new Color(jug1_NewPlayerBGColor.r, jug1_NewPlayerBGColor.g, jug1_NewPlayerBGColor.b, 1);
-            jug1_PlayerBG.color = jug1_NewPlayerBGColor;
+            jug1_PlayerBG.color = new Color(jug1_PlayerBG.color.r, jug1_PlayerBG.color.g, jug1_PlayerBG.color.b, 1);
         }
         if (turno == Turno.JUG2)
         {
             var jug2_PlayerBG = PlayersBGs[1].GetComponent<Image>();
-            var jug2_NewPlayerBGColor = jug2_PlayerBG.color;
-            jug2_NewPlayerBGColor = new Color(jug2_NewPlayerBGColor.r, jug2_NewPlayerBGColor.g, jug2_NewPlayerBGColor.b, 1);
-            jug2_PlayerBG.color = jug2_NewPlayerBGColor;
+            jug2_PlayerBG.color = new Color(jug2_PlayerBG.color.r, jug2_PlayerBG.color.g, jug2_PlayerBG.color.b, 1);
         }
     }
     #endregion
