@@ -15,8 +15,7 @@ public class Jugador
     }
     public short get_puntos()
     {
-        short returned = this.puntos;
-        return returned;
+        return this.puntos;
     }
 
     public void sumar_puntos(short puntos)

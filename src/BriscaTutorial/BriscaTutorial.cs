@@ -113,7 +113,7 @@ namespace BriscaTutorial
             dormir = new Sleep(ref caso);
 
             //importa los datos del panel
-            this.IA_Lista = ScriptableObjects.MatchConfiguration.GetInstance().IALevel == IALevelEnum.NORMAL ? true : false;
+            this.IA_Lista = ScriptableObjects.MatchConfiguration.GetInstance().IALevel == IALevelEnum.NORMAL;
 
             foreach (var name in ScriptableObjects.MatchConfiguration.GetInstance().GetPlayersNames())
                 jugadores.Add(new Jugador(name));
@@ -129,7 +129,7 @@ namespace BriscaTutorial
             _barajaActual = ScriptableObjects.MatchConfiguration.GetInstance().DeckName;
             _cartasBaraja = ScriptableObjects.MatchConfiguration.GetInstance().NumCardsInDeck;
 
-            repartirScript = (RepartirScript)Repartir.GetComponent(typeof(RepartirScript));
+            repartirScript = Repartir.GetComponent<RepartirScript>();
 
             //carta de animacion
             Repartir.transform.GetChild(0).GetComponent<Renderer>().material.mainTexture = Resources.Load("Barajas/" + _barajaActual + "/L") as Texture;
@@ -278,18 +278,18 @@ namespace BriscaTutorial
                     dormir.listo();
                     break;
                 case 0:
-                    int afirmarGanador = calcularJugada();
+                    int ganador = calcularJugada();
 
                     // Each winner moves the lead card first (case 0), then the reply (case 1 or
                     // 10), each with its own animation.
-                    if (afirmarGanador == 1)
+                    if (ganador == 1)
                     {
                         jugada[0].gameObject.transform.SetParent(g_jug1.transform);
                         jugada[0].GetComponent<Animator>().Play("GanadasJ1_1");
                         Sonido.Instance.Play(SONIDO_NOMBRE.REPARTIR);
                         dormir.cargar(1, 0.1f);
                     }
-                    else if (afirmarGanador == 2)
+                    else if (ganador == 2)
                     {
                         jugada[1].gameObject.transform.SetParent(g_jug2.transform);
                         jugada[1].GetComponent<Animator>().Play("GanadasJ2_1");
@@ -1035,7 +1035,7 @@ namespace BriscaTutorial
             int posMuestra_Mazo = mazoList.IndexOf(Muestra);
 
             // Giving back a 2 unlocks all the player's cards and hides the extra drop zone.
-            bool valorCambioMuestra = Muestra.GetComponent<Cartas_Esp>().numCarta == 2;
+            bool nuevaMuestraEsDos = Muestra.GetComponent<Cartas_Esp>().numCarta == 2;
             // The return value is the number of the card that leaves the trump slot for the hand.
             int valorRetorno = cartaMazo.GetComponent<Cartas_Esp>().numCarta;
 
@@ -1061,7 +1061,7 @@ namespace BriscaTutorial
             contador2 = posMuestra_Mazo;
 
             //TUTORIAL
-            if (valorCambioMuestra)
+            if (nuevaMuestraEsDos)
             {
                 MuestraDropzone2.SetActive(false);
 
@@ -1083,46 +1083,46 @@ namespace BriscaTutorial
         {
             // jugada[0] always belongs to the leader held in contador. jug1 and jug2 map slot 0
             // and slot 1 to player numbers 1 and 2, whichever led.
-            int turnoJugadorX = 0;//jugador en mano, jugada[0] del actual turno
+            int ganador = 0;//jugador que gana la baza
             int jug1 = contador;
             int jug2 = 2;
             if (jug1 == 2)
                 jug2 = 1;
 
-            Cartas_Esp Jug1 = jugada[0].GetComponent<Cartas_Esp>();
-            Cartas_Esp Jug2 = jugada[1].GetComponent<Cartas_Esp>();
+            Cartas_Esp cartaJug1 = jugada[0].GetComponent<Cartas_Esp>();
+            Cartas_Esp cartaJug2 = jugada[1].GetComponent<Cartas_Esp>();
             Cartas_Esp CMuestra = muestra.GetComponent<Cartas_Esp>();
 
             // Same suit: the higher valor wins, and a tie goes to the reply. Trump beats
             // non-trump. With two different non-trump suits the leader wins.
-            if (Jug1.palo == Jug2.palo)
+            if (cartaJug1.palo == cartaJug2.palo)
             {
-                if (Jug1.valor > Jug2.valor)
-                    turnoJugadorX = jug1;
+                if (cartaJug1.valor > cartaJug2.valor)
+                    ganador = jug1;
                 else
-                    turnoJugadorX = jug2;
+                    ganador = jug2;
             }
-            else if (Jug1.palo == CMuestra.palo && Jug2.palo != CMuestra.palo)
-                turnoJugadorX = jug1;
-            else if (Jug2.palo == CMuestra.palo && Jug1.palo != CMuestra.palo)
-                turnoJugadorX = jug2;
+            else if (cartaJug1.palo == CMuestra.palo && cartaJug2.palo != CMuestra.palo)
+                ganador = jug1;
+            else if (cartaJug2.palo == CMuestra.palo && cartaJug1.palo != CMuestra.palo)
+                ganador = jug2;
             else
-                turnoJugadorX = jug1;
+                ganador = jug1;
 
             // The winner is stored as the new leader, which decides the drawing order and who
             // plays next.
-            contador = turnoJugadorX;
-            return turnoJugadorX;
+            contador = ganador;
+            return ganador;
         }
 
         public static bool Ir_a_resolucion()
         {
-            return (B1J.jugada[1] != null) ? true : false;
+            return B1J.jugada[1] != null;
         }
 
         private void Fin_Partida()
         {
-            int[] temporal = new int[2];
+            int[] puntuaciones = new int[2];
 
             int g1 = 0, g2 = 0;
             // The first four children of each won-cards container are skipped when counting
@@ -1130,12 +1130,12 @@ namespace BriscaTutorial
             for (int i = 4; i < g_jug1.transform.childCount; i++)
             {
                 g1 += g_jug1.transform.GetChild(i).GetComponent<Cartas_Esp>().puntos;
-                temporal[0] = g1;
+                puntuaciones[0] = g1;
             }
             for (int i = 4; i < g_jug2.transform.childCount; i++)
             {
                 g2 += g_jug2.transform.GetChild(i).GetComponent<Cartas_Esp>().puntos;
-                temporal[1] = g2;
+                puntuaciones[1] = g2;
             }
 
             // A tie adds to neither score and plays the losing sound.
@@ -1157,32 +1157,32 @@ namespace BriscaTutorial
             Transform tableRowsParent = EndingPanel.transform.GetChild(0).GetChild(1);
 
             //FILL TABLE
-            for (int PlayerIndex = 0; PlayerIndex < temporal.Length; PlayerIndex++)
+            for (int PlayerIndex = 0; PlayerIndex < puntuaciones.Length; PlayerIndex++)
             {
-                Animations.FillAndEnablePlayerRow(tableRowsParent, PlayerIndex, temporal[PlayerIndex]);
+                Animations.FillAndEnablePlayerRow(tableRowsParent, PlayerIndex, puntuaciones[PlayerIndex]);
             }
 
             //GET WINNER INDEX
             int winnerIndex = -1, bestScore = 0;
-            for (int PlayerIndex = 0; PlayerIndex < temporal.Length; PlayerIndex++)
+            for (int PlayerIndex = 0; PlayerIndex < puntuaciones.Length; PlayerIndex++)
             {
-                if (temporal[PlayerIndex] > bestScore)
+                if (puntuaciones[PlayerIndex] > bestScore)
                 {
                     winnerIndex = PlayerIndex;
-                    bestScore = temporal[PlayerIndex];
+                    bestScore = puntuaciones[PlayerIndex];
                 }
             }
 
-            int WinerCount = 0;
-            for (int PlayerIndex = 0; PlayerIndex < temporal.Length; PlayerIndex++)
+            int bestScoreCount = 0;
+            for (int PlayerIndex = 0; PlayerIndex < puntuaciones.Length; PlayerIndex++)
             {
-                if (temporal[PlayerIndex] == bestScore)
+                if (puntuaciones[PlayerIndex] == bestScore)
                 {
-                    WinerCount++;
+                    bestScoreCount++;
                 }
             }
             // Highlighting is skipped when two players share the best score.
-            if (WinerCount == 1)
+            if (bestScoreCount == 1)
             {
                 Animations.ShowWinnerInYellow(tableRowsParent, winnerIndex);
             }
@@ -1217,8 +1217,7 @@ namespace BriscaTutorial
                 Image img = player.GetComponent<Image>();
                 // Every player background is dimmed to alpha 0.4 while its RGB is kept;
                 // ShowCurrentPlayer then raises the active one to full alpha.
-                UnityEngine.Color col = new UnityEngine.Color(img.color.r, img.color.g, img.color.b, 0.4f);
-                img.color = col;
+                img.color = new Color(img.color.r, img.color.g, img.color.b, 0.4f);
             }
         }
         private void ShowCurrentPlayer()
@@ -1227,14 +1226,12 @@ namespace BriscaTutorial
             if (turno == Turno.JUG1)
             {
                 Image img = PlayersBGs[0].GetComponent<Image>();
-                UnityEngine.Color col = new UnityEngine.Color(img.color.r, img.color.g, img.color.b, 1f);
-                img.color = col;
+                img.color = new Color(img.color.r, img.color.g, img.color.b, 1f);
             }
             if (turno == Turno.JUG2)
             {
                 Image img = PlayersBGs[1].GetComponent<Image>();
-                UnityEngine.Color col = new UnityEngine.Color(img.color.r, img.color.g, img.color.b, 1f);
-                img.color = col;
+                img.color = new Color(img.color.r, img.color.g, img.color.b, 1f);
             }
         }
         #endregion
