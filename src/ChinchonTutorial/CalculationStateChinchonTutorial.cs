@@ -110,11 +110,11 @@ namespace ChinchonTutorial
 
                 case 3:
                     // Remaining seconds, e.g. started at 100.0, now 112.4 gives 17.6, shown as 17.
-                    var remainingSeconds = _countdown + _maxTime - Time.time;
-                    _continueButton.transform.GetChild(0).GetComponent<TMPro.TextMeshProUGUI>().SetLocalizedText("Continue", "{localeKey} (" + ((int) remainingSeconds).ToString() + ")");
+                    var remainingTime = _countdown + _maxTime - Time.time;
+                    _continueButton.transform.GetChild(0).GetComponent<TMPro.TextMeshProUGUI>().SetLocalizedText("Continue", "{localeKey} (" + ((int) remainingTime).ToString() + ")");
 
                     // Either a press, which sets Continue, or the timeout ends the state.
-                    if (Continue || remainingSeconds < 0)
+                    if (Continue || remainingTime < 0)
                     {
                         _sleep.Load(4, 0);
                     }

@@ -68,7 +68,7 @@ namespace ChinchonTutorial
         public void StartGame()
         {
             IList<string> players = MatchConfiguration.GetInstance().GetPlayersNames();
-            List<int> playerIndices = new List<int>();
+            List<int> playerNumbers = new List<int>();
             // End panel child 1 is the score table; row 0 is taken as a header, so player i uses
             // row i + 1.
             Transform scoreTable = EndPanel.transform.GetChild(1);
@@ -78,9 +78,9 @@ namespace ChinchonTutorial
                 PlayersLabels[i].text = players[i];
                 scoreTable.GetChild(i + 1).gameObject.SetActive(true);
                 scoreTable.GetChild(i + 1).GetChild(0).GetComponent<TextMeshProUGUI>().text = players[i];
-                // The list holds player indices 0..n-1, not points; it only sizes the per-player
-                // data in ChinchonOperations.
-                playerIndices.Add(i);
+                // One player number per label, 0..n-1; it only sizes the per-player data in
+                // ChinchonOperations.
+                playerNumbers.Add(i);
             }
 
             CalculationPanel1 = CalculationPanels.GetChild(0);
@@ -91,7 +91,7 @@ namespace ChinchonTutorial
             // Must run before ChangeState, which indexes the table; calling StartGame twice would
             // throw on the duplicate keys.
             InitializateStates();
-            ChinchonOperations.ReSetOperations(MainPanel, this, playerIndices);
+            ChinchonOperations.ReSetOperations(MainPanel, this, playerNumbers);
             _animations = GetComponent<Animations>();
             ChangeState(ChinchonStatesEnum.START_GAME);
             // Initialization is called only on the start state here, before its OnEnter.
